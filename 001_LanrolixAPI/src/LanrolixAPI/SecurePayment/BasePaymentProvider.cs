@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace VelteVo.EwayAPI.SecurePayment
+{
+    public class BasePaymentProvider
+    {
+        protected IChannelPaymentProvider _securePayment;
+        protected string _keyAPI;
+        protected string _password;
+
+
+        public BasePaymentProvider(IChannelPaymentProvider securePayment, string keyAPI, string password)
+        {
+            _securePayment = securePayment;
+            _keyAPI = keyAPI;
+            _password = password;
+        }
+        protected K SendPayment<T, K>(string targetUrl, T page)
+        {
+            string json = Utility.SerializeObjectToJSON(page);
+            HttpWebRequest request = ConfigurePaymentRequest(targetUrl, json.Length);
+            using (StreamWriter streamWriter = new StreamWriter(request.GetRequestStream(), Encoding.ASCII))
+            {
+                streamWriter.Write(json);
+            }
+            try
+            {
+                using (StreamReader streamReader = new StreamReader(request.GetResponse().GetResponseStream()))
+                {
+                    K p = Utility.DeserializeJSONResonse<K>(streamReader.ReadToEnd());
+
+
+                    return p;
+                }
+            }
+            catch (WebException ex)
+            {
+                string msg = "Unable to create access code in payment gateway. Please check your target url.";
+                if (ex.Response != null)
+                {
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
+                    {
+                        msg = reader.ReadToEnd();
+                    }
+                }
+                if (!string.IsNullOrEmpty(msg))
+                    throw new Exception(msg);
+                throw ex;
+            }
+        }
+        private HttpWebRequest ConfigurePaymentRequest(string targetUrl, int jsonLength)
+        {
+            HttpWebRequest request = _securePayment.CreateWebRequest(targetUrl);
+            request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(_keyAPI + ":" + _password)));
+            request.Method = "POST";
+            request.ContentType = "application/json";
+            request.ContentLength = jsonLength;
+            return request;
+        }
+    }
+}

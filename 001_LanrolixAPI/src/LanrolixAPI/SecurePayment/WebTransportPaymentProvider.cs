@@ -1,0 +1,33 @@
+using System.IO;
+using System.Net;
+
+namespace VelteVo.EwayAPI.SecurePayment
+{
+    public class WebTransportPaymentProvider : IChannelPaymentProvider
+    {
+        public HttpWebRequest CreateWebRequest(string targetUrl)
+        {
+            HttpWebRequest client = WebRequest.Create(targetUrl) as HttpWebRequest;
+            if (client != null)
+            {
+                return client;
+            }
+
+            return null;
+        }
+
+        public string SendWebRequest(HttpWebRequest httpWebRequest, string jsonData)
+        {
+            string result = null;
+            HttpWebResponse response = httpWebRequest.GetResponse() as HttpWebResponse;
+            if (response != null && response.StatusCode == HttpStatusCode.OK)
+            {
+                using (var sr = new StreamReader(response.GetResponseStream()))
+                {
+                    result = sr.ReadToEnd();
+                }
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VelteVo.Accounts
+{
+    public interface ILoggableItem
+    {
+        string LogDataXml { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VelteVo.Sales
+{
+    public enum AcceptanceChannel
+    {
+        Web,
+        SMS
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelteVo.Sales
+{
+    public enum PriceType
+    {
+        Yearly,
+        Monthly,
+        Weekly
+    }
+}
