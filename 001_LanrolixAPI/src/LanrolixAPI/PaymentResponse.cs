@@ -44,7 +44,7 @@ namespace VelteVo.EwayAPI
 		public PaymentResponse(bool successful, string message, object request)
 		{
             requestData = request;
-			ewayTrxnStatus = !successful;
+			ewayTrxnStatus = successful;
 			ewayTrxnError = message;
 		}
 

@@ -96,8 +96,8 @@ namespace VelteVo.EwayAPI
 			StringBuilder xmlRequest = new StringBuilder("<ewaygateway>");
 
 			xmlRequest.Append(CreateNode("ewayCustomerID", EwayCustomerID));
-			xmlRequest.Append(CreateNode("ewayTotalAmount", TotalAmount.ToString()));
-			xmlRequest.Append(CreateNode("ewayAuthTxrnNumber", ewayAuthTxrnNumber));
+			xmlRequest.Append(CreateNode("ewayTotalAmount", TotalAmountCents.ToString()));
+			xmlRequest.Append(CreateNode("ewayAuthTrxnNumber", ewayAuthTxrnNumber));
 			xmlRequest.Append(CreateNode("ewayOption1", EwayOption1));
 			xmlRequest.Append(CreateNode("ewayOption2", EwayOption2));
 			xmlRequest.Append(CreateNode("ewayOption3", EwayOption3));
@@ -112,7 +112,7 @@ namespace VelteVo.EwayAPI
 		/// <param name="nodeName">Name of the node.</param>
 		/// <param name="nodeValue">Value of node.</param>
 		/// <returns>XML representation of node.</returns>
-		private string CreateNode(string nodeName, string nodeValue)
+		internal static string CreateNode(string nodeName, string nodeValue)
 		{
 			if (String.IsNullOrEmpty(nodeValue))
 			{

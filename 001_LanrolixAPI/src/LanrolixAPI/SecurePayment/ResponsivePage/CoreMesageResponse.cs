@@ -1,0 +1,62 @@
+namespace VelteVo.EwayAPI.SecurePayment.ResponsivePage
+{
+    /// <summary>
+    /// Fields common to every eWay Rapid response, with the state and text this client derives from them.
+    /// </summary>
+    public class CoreMesageResponse
+    {
+        public string Errors { get; set; }
+        public string ResponseCode { get; set; }
+        public string ResponseMessage { get; set; }
+        public int? TransactionID { get; set; }
+        public bool? TransactionStatus { get; set; }
+        public string DetailErrorMessage { get; set; }
+        public ServerResponseState PaymentStatus { get; set; }
+    }
+
+    public enum ServerResponseState
+    {
+        Fail = 0,
+        Success = 1,
+        Server_Failed = Fail,
+        Server_Success = Success
+    }
+
+    public enum TransactionType
+    {
+        Purchase,
+        MOTO,
+        Recurring
+    }
+
+    public class SendPaymentResponsiveResponse : CoreMesageResponse
+    {
+        public string AccessCode { get; set; }
+        public string SharedPaymentUrl { get; set; }
+    }
+
+    public class Payment
+    {
+        public int TotalAmount { get; set; }
+        public string InvoiceNumber { get; set; }
+        public string InvoiceDescription { get; set; }
+        public string InvoiceReference { get; set; }
+        public string CurrencyCode { get; set; }
+    }
+
+    public class ShippingAddress
+    {
+        public string ShippingMethod { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Street1 { get; set; }
+        public string Street2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Country { get; set; }
+        public string PostalCode { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+        public string Fax { get; set; }
+    }
+}
