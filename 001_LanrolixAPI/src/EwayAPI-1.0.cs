@@ -275,6 +275,7 @@ namespace VelteVo.EwayAPI.SecurePayment {
         private string _Error;
         private List<DirectPaymentCustomer> _Customers;
 
+        [JsonProperty("Errors")]
         public string Error {
             get { return _Error; }
             set { _Error = value; }

@@ -149,8 +149,10 @@ namespace VelteVo.Stubs
             JObject request;
             if (!AccessCodes.TryGetValue(code, out request))
                 return new JObject { ["AccessCode"] = code, ["Errors"] = "V6107" };
-            var answer = Charge(request, (int?)request["Payment"]?["TotalAmount"] ?? 0, false);
+            int amount = (int?)request["Payment"]?["TotalAmount"] ?? 0;
+            var answer = Charge(request, amount, false);
             answer["AccessCode"] = code;
+            answer["TotalAmount"] = amount;
             answer["InvoiceNumber"] = request["Payment"]?["InvoiceNumber"];
             answer["InvoiceReference"] = request["Payment"]?["InvoiceReference"];
             if ((string)request["Method"] != "ProcessPayment")

@@ -1,0 +1,188 @@
+using System;
+using VelteVo.EwayAPI.SecurePayment;
+using VelteVo.EwayAPI.SecurePayment.Helper;
+using VelteVo.EwayAPI.SecurePayment.ResponsivePage;
+using Xunit;
+
+namespace VelteVo.Tests.Eway
+{
+    [Collection("stand-ins")]
+    public class RapidApiTests
+    {
+        private readonly PaymentFactory providers = PaymentFactory.SetupProviders();
+        private readonly SecurePaymentManagerService manager = new SecurePaymentManagerService(PaymentFactory.SetupProviders());
+
+        public RapidApiTests()
+        {
+            StandIns.Eway.Approve = true;
+        }
+
+        private SendPaymentResponsiveResponse CreateAccessCode(Method method, int cents)
+        {
+            var message = new SendPaymentReponsiveMessage { Method = method, RedirectUrl = "http://localhost/done", CancelUrl = "http://localhost/cancel" };
+            message.Customer.Title = "Ms.";
+            message.Customer.FirstName = "Jo";
+            message.Customer.LastName = "Citizen";
+            message.Customer.Country = "AU";
+            message.Payment.TotalAmount = cents;
+            message.Payment.CurrencyCode = "AUD";
+            ResponsivePaymentMessageValidator.ValidateMessage(message);
+            var response = providers.SharedPageProvider.SendPayment<SendPaymentReponsiveMessage, SendPaymentResponsiveResponse>(
+                providers.Settings.SharedPaymentGetAccessCodeURL, message);
+            response.SetServerResponseToMessage();
+            return response;
+        }
+
+        private long NewTokenCustomer()
+        {
+            return manager.GetPayment(CreateAccessCode(Method.TokenPayment, 100).AccessCode).Request.TokenCustomerID.Value;
+        }
+
+        private static DirectPaymentMessageInput TokenPayment(long token, int cents, Method method = Method.ProcessPayment)
+        {
+            var message = new DirectPaymentMessageInput { Method = method, TransactionType = TransactionType.Recurring };
+            message.Customer.TokenCustomerID = token;
+            message.Payment.TotalAmount = cents;
+            message.Payment.CurrencyCode = "AUD";
+            return message;
+        }
+
+        [Fact]
+        public void SharedPageAccessCodeIsCreatedThenItsPaymentRead()
+        {
+            var created = CreateAccessCode(Method.TokenPayment, 4500);
+            Assert.Equal(ServerResponseState.Success, created.PaymentStatus);
+            Assert.NotEmpty(created.SharedPaymentUrl);
+
+            var result = manager.GetPayment(created.AccessCode);
+            Assert.Null(result.Error);
+            Assert.Equal(ServerResponseState.Server_Success, result.Request.PaymentStatus);
+            Assert.Equal(4500, result.Request.TotalAmount);
+            Assert.True(result.Request.TokenCustomerID > 0);
+
+            StandIns.Eway.Approve = false;
+            var declined = manager.GetPayment(CreateAccessCode(Method.ProcessPayment, 4500).AccessCode);
+            Assert.Equal(ServerResponseState.Fail, declined.Request.PaymentStatus);
+            Assert.Contains("Do Not Honour", declined.Request.DetailErrorMessage);
+        }
+
+        [Fact]
+        public void DirectTokenPaymentIsApprovedOrDeclined()
+        {
+            long token = NewTokenCustomer();
+            var approved = manager.SendDirectPayment(TokenPayment(token, 2500));
+            Assert.Equal(ServerResponseState.Success, approved.PaymentStatus);
+            Assert.True(approved.TransactionStatus.Value);
+            Assert.True(approved.TransactionID > 0);
+            Assert.Equal(2500, approved.TotalAmount);
+
+            StandIns.Eway.Approve = false;
+            var declined = manager.SendDirectPayment(TokenPayment(token, 2500));
+            Assert.Equal(ServerResponseState.Fail, declined.PaymentStatus);
+            Assert.False(declined.TransactionStatus.Value);
+            Assert.Contains("Do Not Honour", declined.DetailErrorMessage);
+
+            var unknownToken = manager.SendDirectPayment(TokenPayment(token + 1, 2500));
+            Assert.Equal(ServerResponseState.Fail, unknownToken.PaymentStatus);
+            Assert.Contains("Invalid TokenCustomerID", unknownToken.DetailErrorMessage);
+        }
+
+        [Fact]
+        public void TokenCustomerIsLookedUp()
+        {
+            long token = NewTokenCustomer();
+            var found = providers.SharedPageProvider.GetCustomer(providers.Settings.URL, token);
+            Assert.Equal("Citizen", Assert.Single(found.Customers).LastName);
+
+            var missing = providers.SharedPageProvider.GetCustomer(providers.Settings.URL, token + 1);
+            Assert.Equal("V6040", missing.Error);
+            Assert.Throws<ArgumentException>(() => providers.SharedPageProvider.GetCustomer(providers.Settings.URL, null));
+        }
+
+        [Fact]
+        public void AuthorisationIsCapturedOrCancelledAndPaymentRefunded()
+        {
+            long token = NewTokenCustomer();
+            var provider = providers.SharedPageProvider;
+            var authorised = manager.SendDirectPayment(TokenPayment(token, 3000, Method.Authorise));
+            Assert.Equal(ServerResponseState.Success, authorised.PaymentStatus);
+
+            var capture = new CaptureRequest(authorised.TransactionID.Value);
+            capture.Payment.TotalAmount = 3000;
+            var captured = provider.Capture(providers.Settings.CaptureURL, capture);
+            captured.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Success, captured.PaymentStatus);
+
+            var refund = new RefundRequest { Refund = new Refund { TotalAmount = 1000 } };
+            RefundMessageValidator.ValidateMessage(refund);
+            var refunded = provider.Refund(providers.Settings.URL, captured.TransactionID.Value, refund);
+            Assert.Equal(ServerResponseState.Success, refunded.PaymentStatus);
+            refund.Refund.TotalAmount = 2500;
+            var tooMuch = provider.Refund(providers.Settings.URL, captured.TransactionID.Value, refund);
+            Assert.Equal(ServerResponseState.Fail, tooMuch.PaymentStatus);
+            Assert.Contains("Refund amount greater than original transaction", tooMuch.DetailErrorMessage);
+
+            var other = manager.SendDirectPayment(TokenPayment(token, 900, Method.Authorise));
+            var cancel = new CancellationRequest(other.TransactionID.Value);
+            CancellationMessageValidator.ValidateMessage(cancel);
+            var cancelled = provider.Cancel(providers.Settings.CancellationURL, cancel);
+            cancelled.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Success, cancelled.PaymentStatus);
+            var again = provider.Cancel(providers.Settings.CancellationURL, cancel);
+            again.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Fail, again.PaymentStatus);
+            Assert.Equal("V6132", again.Errors);
+        }
+
+        [Fact]
+        public void ResponseAndMessageCodesGiveTextAndState()
+        {
+            ServerResponseState state;
+            Assert.Equal("Transaction Approved", EwayServerResponseMessageHandler.GetResponseCode("00", out state));
+            Assert.Equal(ServerResponseState.Success, state);
+            Assert.Equal("Do Not Honour", EwayServerResponseMessageHandler.GetResponseCode("05", out state));
+            Assert.Equal(ServerResponseState.Fail, state);
+            Assert.Equal("Honour With Identification", EwayServerResponseMessageHandler.GetMessageCode("A2008", out state));
+            Assert.Equal(ServerResponseState.Success, state);
+            Assert.Equal("Invalid Payment CurrencyCode", EwayServerResponseMessageHandler.GetMessageCode("V6015", out state));
+            Assert.Equal(ServerResponseState.Fail, state);
+            Assert.Equal("Unsupported error code", EwayServerResponseMessageHandler.GetMessageCode("X1", out state));
+            Assert.Equal(string.Empty, EwayServerResponseMessageHandler.GetMessageCode(null, out state));
+
+            var failed = new RefundResponse { ResponseCode = "51", Errors = "V6150" };
+            EwayServerResponseMessageHandler.GetServerResponse(failed);
+            Assert.Equal(ServerResponseState.Fail, failed.PaymentStatus);
+            Assert.Equal("Insufficient FundsInvalid Refund Amount", failed.DetailErrorMessage);
+
+            var errors = new CoreMesageResponse { TransactionStatus = true, ResponseMessage = "A2000", Errors = "V6011,V6015" };
+            errors.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Fail, errors.PaymentStatus);
+            Assert.Contains("Invalid Payment TotalAmount", errors.DetailErrorMessage);
+        }
+
+        [Fact]
+        public void ValidatorsRefuseBadMessages()
+        {
+            Assert.Throws<ArgumentException>(() => DirectPaymentMessageValidator.ValidateMessage(null));
+            Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(TokenPayment(0, 100)));
+            Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(TokenPayment(7, 0)));
+            var purchase = TokenPayment(7, 100, Method.TokenPayment);
+            purchase.TransactionType = TransactionType.Purchase;
+            Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(purchase));
+            var currency = TokenPayment(7, 100);
+            currency.Payment.CurrencyCode = "EUR";
+            Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(currency));
+
+            var shared = new SendPaymentReponsiveMessage { Method = Method.CreateTokenCustomer };
+            shared.Payment.TotalAmount = 100;
+            Assert.Throws<ApplicationException>(() => ResponsivePaymentMessageValidator.ValidateMessage(shared));
+            shared.Method = Method.ProcessPayment;
+            shared.Payment.TotalAmount = 0;
+            Assert.Throws<ApplicationException>(() => ResponsivePaymentMessageValidator.ValidateMessage(shared));
+
+            Assert.Throws<ArgumentException>(() => CancellationMessageValidator.ValidateMessage(new CancellationRequest(0)));
+            Assert.Throws<ArgumentException>(() => RefundMessageValidator.ValidateMessage(new RefundRequest()));
+            Assert.Throws<ArgumentException>(() => RefundMessageValidator.ValidateMessage(new RefundRequest { Refund = new Refund { TotalAmount = -1 } }));
+        }
+    }
+}
