@@ -1,10 +1,8 @@
 using System;
 using System.Security.Cryptography;
-using Melvimex.ExtensionMethods;
+using Componax.ExtensionMethods;
 using NLog;
-using PelsaRen.Data.DAL.Repository.Entity;
 using System.Collections.Generic;
-using Melvimex.Utils;
 using VelteVo.EwayAPI;
 using VelteVo.EwayAPI.SecurePayment;
 using VelteVo.EwayAPI.SecurePayment.Helper;
@@ -33,7 +31,7 @@ namespace VelteVo.Accounts
             try
             {
                 var securePaymentManagerService = new SecurePaymentManagerService(PaymentFactory.SetupProviders());
-                var directPaymentMessageInput = MessageCreationHelper.CreateBasicPaymentMessage(customerTokenId, amount, "AUD", "AU", "Mr.");
+                var directPaymentMessageInput = VelteVo.Sales.SalesPaymentMessageCreator.CreateBasicPaymentMessage(customerTokenId, amount, "AUD", "AU", "Mr.");
                 var directPaymentResponse = securePaymentManagerService.SendDirectPayment(directPaymentMessageInput);
 
                 if (directPaymentResponse.PaymentStatus == ServerResponseState.Success)
@@ -94,7 +92,7 @@ namespace VelteVo.Accounts
                 PaymentDetailsVersion = 1,
                 Notes = ipAddress,
                 PaymentDetailsXml = paymentResponse.XmlData,
-                PaymentMethod = PelsaRen.Data.DAL.Repository.Entity.PaymentMethod.CreditCard,
+                PaymentMethod = PaymentMethod.CreditCard,
                 PaymentReference = transactionId.HasValue ? transactionId.Value.ToString() : string.Empty,
                 PaymentStatus = paymentResponse.Successful ? PaymentStatus.Approved : PaymentStatus.Error,
                 NotificationStatus = NotificationStatus.Unsent,
@@ -275,7 +273,7 @@ namespace VelteVo.Accounts
                 PaymentDetailsType = "eWAY",
                 PaymentDetailsVersion = 1,
                 PaymentDetailsXml = paymentResponse.XmlData,
-                PaymentMethod = PelsaRen.Data.DAL.Repository.Entity.PaymentMethod.CreditCard,
+                PaymentMethod = PaymentMethod.CreditCard,
                 PaymentReference = paymentResponse.TransactionNumber,
                 PaymentStatus = paymentResponse.Successful ? PaymentStatus.Approved : PaymentStatus.Error,
                 NotificationStatus = NotificationStatus.Unsent,
@@ -346,7 +344,7 @@ namespace VelteVo.Accounts
                     PaymentDetailsType = "eWAY",
                     PaymentDetailsVersion = 1,
                     PaymentDetailsXml = paymentResponse.XmlData,
-                    PaymentMethod = PelsaRen.Data.DAL.Repository.Entity.PaymentMethod.CreditCard,
+                    PaymentMethod = PaymentMethod.CreditCard,
                     PaymentReference = paymentResponse.TransactionNumber,
                     PaymentStatus = paymentResponse.Successful ? PaymentStatus.Approved : PaymentStatus.Error,
                     NotificationStatus = NotificationStatus.Unsent,

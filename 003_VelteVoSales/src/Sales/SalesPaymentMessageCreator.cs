@@ -3,6 +3,7 @@ using VelteVo.EwayAPI.SecurePayment.ResponsivePage;
 using VelteVo.EwayAPI.SecurePayment;
 
 using VelteVo.Sales.DAL;
+using Payment = VelteVo.EwayAPI.SecurePayment.ResponsivePage.Payment;
 
 namespace VelteVo.Sales
 {

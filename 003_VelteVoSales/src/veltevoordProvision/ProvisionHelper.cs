@@ -8,9 +8,8 @@ using EasyList.Data.DAL.Repository;
 using EasyList.Data.DAL.Repository.Entity;
 using VelteVo.Accounts;
 using System.Data.SqlClient;
-using EasyList.Common.Helpers;
 using VelteVo.Sales.DAL;
-using EasyList.Data.BL;
+using AccountsDBDataContext = VelteVo.Sales.DAL.AccountsDBDataContext;
 using NLog;
 
 namespace VelteVo.Sales.BLL

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
-using VelteVo.TravelPort;
-using VelteVo.Bookings;
-using Zalnorex.SingleSignOn;
-using Melvimex.ExtensionMethods;
+using Uniquemail.SingleSignOn;
+using Componax.ExtensionMethods;
 using System.Xml.Serialization;
 
 namespace VelteVo.Accounts

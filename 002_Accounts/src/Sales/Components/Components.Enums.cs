@@ -9,7 +9,8 @@ namespace VelteVo.Accounts
         Active = 0,
         Suspended = 10,
         Cancelled = 20,
-        Deleted = 30
+        Deleted = 30,
+        None = -1
     }
 
     public enum AgencyInvoicingSchedule
@@ -134,14 +135,22 @@ namespace VelteVo.Accounts
         Email = 0,
         SomeHardcodedValueAddedThatHasNoMeaning = 1,
         Post = 10,
-        EmailAndPost = 20
+        EmailAndPost = 20,
+        None = -1
+    }
+    public enum PaymentTerms
+    {
+        None = 0
     }
     public enum NotificationStatus
     {
         Unsent = 0,
         Sent = 100,
         UpdateUnsent = 10,
-        UpdateSent = 110
+        UpdateSent = 110,
+        Received = 200,
+        Error = 500,
+        NotSent = Unsent
     }
     public enum PaymentMethod 
     {
@@ -173,7 +182,12 @@ namespace VelteVo.Accounts
         [Description("Payment Cancelled")]
         Cancelled = 200,
         [Description("Payment Refunded")]
-        Refunded = 400
+        Refunded = 400,
+        Pre_Authorised = Pending,
+        Approved = Complete,
+        Paid = Complete,
+        Error = Failed,
+        BankFailure = Failed
     }
 
     public enum ServiceDataItemStatus

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data.Linq.SqlClient;
-using Melvimex.ExtensionMethods;
+using Componax.ExtensionMethods;
 
 #endregion
 

@@ -10,7 +10,7 @@ namespace VelteVo.Accounts
 	using System.Linq.Expressions;
 	using System.ComponentModel;
 	using System;
-	using Melvimex.ExtensionMethods;
+	using Componax.ExtensionMethods;
 
 	[global::System.Data.Linq.Mapping.TableAttribute(Name="dbo.Invoices")]
 	[Serializable]

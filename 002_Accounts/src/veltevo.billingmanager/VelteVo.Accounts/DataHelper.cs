@@ -5,7 +5,6 @@ using Componax.ExtensionMethods;
 using NLog;
 using System.Data.Linq;
 using VelteVo.Accounts.Properties;
-using EasyList.DAL.Repository;
 using System.Linq.Expressions;
 using System.Data.Linq.Mapping;
 
@@ -65,7 +64,7 @@ namespace VelteVo.Accounts
         public static List<Invoice> GetInvoicesToSend()
         {
             AccountsDBDataContext dbContext = GetDbContext();
-            var invList = dbContext.Invoices.Where(i => (i.EmailInvoiceStatusID == (int)EmailInvoiceStatus.NotSent || i.EmailInvoiceStatusID == (int)EmailInvoiceStatus.Error) && i.IsPDFGenerated == true).ToList();
+            var invList = dbContext.Invoices.Where(i => (i.EmailInvoiceStatusID == (int)NotificationStatus.NotSent || i.EmailInvoiceStatusID == (int)NotificationStatus.Error) && i.IsPDFGenerated == true).ToList();
             return invList;
         }
 
@@ -93,7 +92,7 @@ namespace VelteVo.Accounts
         public static List<Payment> GetPaymentsToSend()
         {
             AccountsDBDataContext dbContext = GetDbContext();
-            return dbContext.Payments.Where(p => (p.NotificationStatusID == (int)EmailNotificationStatus.NotSent || p.NotificationStatusID == (int)EmailNotificationStatus.Error) && p.Account.AccountType == "Business").ToList();
+            return dbContext.Payments.Where(p => (p.NotificationStatusID == (int)NotificationStatus.NotSent || p.NotificationStatusID == (int)NotificationStatus.Error) && p.Account.AccountType == "Business").ToList();
         }
 #endregion 
         public static class Accounts

@@ -9,6 +9,7 @@ using EasyList.Data.DAL.Repository.Entity.Queue;
 using System.Configuration;
 using Uniquemail.SingleSignOn;
 using VelteVo.Sales.DAL;
+using AccountsDBDataContext = VelteVo.Sales.DAL.AccountsDBDataContext;
 using System.Data.Linq.SqlClient;
 
 namespace VelteVo.Sales.BLL

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using VelteVo.Sales.DAL;
-using VelteVo.Configuration;
-using VelteVo.Core.DAL;
 using Uniquemail.SingleSignOn;
 using VelteVo.Sales.BLL;
 using Componax.ExtensionMethods;

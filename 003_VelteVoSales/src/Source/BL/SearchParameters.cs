@@ -1,5 +1,4 @@
 using System;
-using EasyList.Common.Helpers;
 using VelteVo.Sales.DAL;
 using NLog;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Melvimex.ExtensionMethods;
+using Componax.ExtensionMethods;
 using System.IO;
 
 namespace VelteVo.Accounts

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using VelteVo.Sales.DAL;
-using VelteVo.EwayAPI;
-using VelteVo.Accounts;
 using NLog;
 
 namespace VelteVo.Sales.BLL
@@ -87,7 +85,7 @@ namespace VelteVo.Sales.BLL
                 string salesRepName = "";
                 if (recipientType == RecipientType.SalesRep)
                 {
-                    var salesRep = Zalnorex.SingleSignOn.SSOHelper.GetUser(order.SalesRep);
+                    var salesRep = Uniquemail.SingleSignOn.SSOHelper.GetUser(order.SalesRep);
                     
                     if (salesRep != null)
                     {

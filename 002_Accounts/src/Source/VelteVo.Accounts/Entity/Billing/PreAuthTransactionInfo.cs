@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.Linq;
-using Melvimex.Payments.Repository;
 
 namespace VelteVo.Accounts
 {

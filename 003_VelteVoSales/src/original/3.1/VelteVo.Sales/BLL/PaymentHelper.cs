@@ -13,6 +13,9 @@ namespace VelteVo.Sales.BLL
     using Account = VelteVo.Accounts.Account;
     using Payment = VelteVo.Accounts.Payment;
     using Vendor = VelteVo.Accounts.Vendor;
+    using AccountsDBDataContext = VelteVo.Sales.DAL.AccountsDBDataContext;
+    using PaymentStatus = VelteVo.Accounts.PaymentStatus;
+    using PaymentMethod = VelteVo.Accounts.PaymentMethod;
 
     public class PaymentHelper
     {
@@ -163,7 +166,7 @@ namespace VelteVo.Sales.BLL
                     throw new ApplicationException("Pre-authorised payment is not found.");
                 }
 
-                if (order.PaymentStatus != PaymentStatus.Pre_Authorised.GetDescription())
+                if (order.PaymentStatus != VelteVo.Sales.PaymentStatus.Pre_Authorised.GetDescription())
                 {
                     throw new ApplicationException("Payment is not pre-authorised.");
                 }

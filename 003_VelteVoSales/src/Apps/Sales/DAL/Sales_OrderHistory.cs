@@ -1,0 +1,62 @@
+namespace VelteVo.Sales.DAL
+{
+    using System;
+    using System.Data.Linq;
+    using System.Data.Linq.Mapping;
+
+    [Table(Name="dbo.Sales_OrderHistories")]
+    public class Sales_OrderHistory
+    {
+        private Guid _OrderId;
+        private EntityRef<Sales_Order> _Sales_Order;
+
+        [Column(DbType="UniqueIdentifier NOT NULL", IsPrimaryKey=true, IsDbGenerated=true)]
+        public Guid Id { get; set; }
+
+        [Column(Storage="_OrderId", DbType="UniqueIdentifier NOT NULL")]
+        public Guid OrderId
+        {
+            get { return this._OrderId; }
+            set
+            {
+                if (this._Sales_Order.HasLoadedOrAssignedValue && this._OrderId != value)
+                    throw new ForeignKeyReferenceAlreadyHasValueException();
+                this._OrderId = value;
+            }
+        }
+
+        [Column(DbType="NVarChar(50)")]
+        public string OrderStatus { get; set; }
+
+        [Column(DbType="NVarChar(200)")]
+        public string Action { get; set; }
+
+        [Column(DbType="NVarChar(100)")]
+        public string UserName { get; set; }
+
+        [Column(DbType="DateTime NOT NULL")]
+        public DateTime Timestamp { get; set; }
+
+        [Association(Name="Sales_Order_Sales_OrderHistory", Storage="_Sales_Order", ThisKey="OrderId", OtherKey="Id", IsForeignKey=true)]
+        public Sales_Order Sales_Order
+        {
+            get { return this._Sales_Order.Entity; }
+            set
+            {
+                Sales_Order previousValue = this._Sales_Order.Entity;
+                if (previousValue != value || !this._Sales_Order.HasLoadedOrAssignedValue)
+                {
+                    if (previousValue != null)
+                    {
+                        this._Sales_Order.Entity = null;
+                        previousValue.Sales_OrderHistories.Remove(this);
+                    }
+                    this._Sales_Order.Entity = value;
+                    this._OrderId = (value != null) ? value.Id : default(Guid);
+                    if (value != null)
+                        value.Sales_OrderHistories.Add(this);
+                }
+            }
+        }
+    }
+}
