@@ -1,19 +1,47 @@
 using System;
 using System.Configuration;
+using System.IO;
 using VelteVo.Stubs;
 using Xunit;
 
 namespace VelteVo.Tests
 {
     /// <summary>
-    /// The stand-ins, started once on the addresses App.config names; tests share them, one at a time.
+    /// The stand-ins, started once on the addresses App.config names, and a fresh database; tests share them, one at a time.
     /// </summary>
     public static class StandIns
     {
+        static StandIns()
+        {
+            LoadSettings(VelteVo.Accounts.Properties.Settings.Default);
+            LoadSettings(VelteVo.Sales.Properties.Settings.Default);
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "AccountsDB.sdf*"))
+                File.Delete(file);
+        }
+
         public static readonly EwayGateway Eway = (EwayGateway)new EwayGateway(
             ConfigurationManager.AppSettings["EwayGatewayURL"],
             ConfigurationManager.AppSettings["EwayRapidAPIKey"],
             ConfigurationManager.AppSettings["EwayRapidAPIPassword"]).Start();
+
+        /// <summary>
+        /// Does the host's part for the generated settings classes: under the test host there is no entry assembly,
+        /// so Mono's settings provider does not find App.config; its connection strings and application settings are copied in.
+        /// </summary>
+        private static void LoadSettings(ApplicationSettingsBase settings)
+        {
+            string group = settings.GetType().FullName;
+            var section = ConfigurationManager.GetSection("applicationSettings/" + group) as ClientSettingsSection;
+            foreach (SettingsProperty property in settings.Properties)
+            {
+                var connection = ConfigurationManager.ConnectionStrings[group + "." + property.Name];
+                var element = section == null ? null : section.Settings.Get(property.Name);
+                if (connection != null)
+                    settings[property.Name] = connection.ConnectionString;
+                else if (element != null)
+                    settings[property.Name] = element.Value.ValueXml.InnerText;
+            }
+        }
     }
 
     [CollectionDefinition("stand-ins", DisableParallelization = true)]
