@@ -339,7 +339,7 @@ namespace VelteVo.Accounts
 			// Filter by status
 			if (status != null)
 			{
-				query = from p in query where (int?)p.Status == (int?)status select p;
+				query = from p in query where (int?)p.InvoiceStatusID == (int?)status select p;
 			}
 
 			// Sort by issue date by default
