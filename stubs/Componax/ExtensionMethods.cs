@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
-using System.Web;
+using System.Net;
 using System.Xml.Serialization;
 
 namespace Componax.ExtensionMethods
@@ -15,7 +15,7 @@ namespace Componax.ExtensionMethods
     {
         public static string HtmlEncode(this string value)
         {
-            return HttpUtility.HtmlEncode(value);
+            return WebUtility.HtmlEncode(value);
         }
 
         public static string IfNullOrEmpty(this string value, string fallback)

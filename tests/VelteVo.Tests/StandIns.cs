@@ -15,9 +15,6 @@ namespace VelteVo.Tests
         {
             LoadSettings(VelteVo.Accounts.Properties.Settings.Default);
             LoadSettings(VelteVo.Sales.Properties.Settings.Default);
-            // Read the registered data providers first: seen under Mono, once an eWAY XML call has run,
-            // the system.data section no longer lists App.config's factory.
-            System.Data.Common.DbProviderFactories.GetFactoryClasses();
             foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "AccountsDB.sdf*"))
                 File.Delete(file);
         }

@@ -90,6 +90,21 @@ namespace VelteVo.Tests
             }.Save();
         }
 
+        public const string GoodCard = "4444333322221111";
+
+        public static CreditCardInfo Card(string number = GoodCard)
+        {
+            return new CreditCardInfo { CardHolderName = "Jo Citizen", CardType = "Visa", CardNumber = number, SecurityNumber = "123", ExpiryMonth = 12, ExpiryYear = 2030 };
+        }
+
+        /// <summary>An account whose member has a sign-on user, as the portal makes them.</summary>
+        public static Account NewMember(string companyName = null)
+        {
+            var account = NewAccount(companyName);
+            Uniquemail.SingleSignOn.SSOHelper.InsertUser(new Uniquemail.SingleSignOn.User { LoginName = account.MemberID, FirstName = "Jo", LastName = "Citizen", UserType = "Business" });
+            return account;
+        }
+
         public static Booking NewBooking(Account account)
         {
             return new Booking { AccountID = account.ID, BookingNumber = Unique("BK"), DateCreated = DateTime.Now, Description = "Booking" }.Save();

@@ -58,7 +58,7 @@ namespace VelteVo.Sales
             salesPaymentMessage.Customer.Street2 = salesOrder.AddressLine2;
             salesPaymentMessage.Customer.Title = title;
             decimal amount = 0;
-            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)amount : 0;
+            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)(amount * 100) : 0;
 
             salesPaymentMessage.Payment = CreatePayment(totalAmount, currencyCode, "", "");
             return salesPaymentMessage;
@@ -74,7 +74,7 @@ namespace VelteVo.Sales
             salesPaymentMessage.TransactionType = TransactionType.Recurring;
 
             decimal amount = 0;
-            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)amount : 0;
+            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)(amount * 100) : 0;
 
             salesPaymentMessage.Payment = CreatePayment(totalAmount, currencyCode, "", "");
             return salesPaymentMessage;
@@ -90,7 +90,7 @@ namespace VelteVo.Sales
             clientPayment.InvoiceReference = invoiceNumber;
 
             int amount = 0;
-            if (Int32.TryParse(totalAmount.ToString() + EWayExtraAppendRequirement, out amount))
+            if (Int32.TryParse(totalAmount.ToString(), out amount))
                 clientPayment.TotalAmount = amount;
             return clientPayment;
         }
