@@ -24,6 +24,8 @@ namespace VelteVo.Tests
             ConfigurationManager.AppSettings["EwayRapidAPIKey"],
             ConfigurationManager.AppSettings["EwayRapidAPIPassword"]).Start();
 
+        public static readonly StandInServer HtmlToPdf = new HtmlToPdfService("http://localhost:18183/").Start();
+
         /// <summary>
         /// Does the host's part for the generated settings classes: under the test host there is no entry assembly,
         /// so Mono's settings provider does not find App.config; its connection strings and application settings are copied in.
