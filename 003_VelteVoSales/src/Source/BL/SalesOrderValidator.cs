@@ -13,8 +13,7 @@ namespace VelteVo.Sales.BLL
 
     public bool Validate(AccountsDBDataContext context, Sales_Order salesOrder)
     {
-      if (salesOrder.Id == Guid.Empty)
-        isNew = true;
+      isNew = salesOrder.Id == Guid.Empty;
 
       if (string.IsNullOrEmpty(salesOrder.CompanyName))
         throw new ApplicationException("Company Name is empty.");
