@@ -24,7 +24,39 @@ namespace VelteVo.Tests
             ConfigurationManager.AppSettings["EwayRapidAPIKey"],
             ConfigurationManager.AppSettings["EwayRapidAPIPassword"]).Start();
 
+        public static readonly MessagingApi Messaging = (MessagingApi)new MessagingApi(
+            "http://" + ConfigurationManager.AppSettings["MessagingAPIHost"] + "/",
+            ConfigurationManager.AppSettings["MessagingAPISecret"]).Start();
+
         public static readonly StandInServer HtmlToPdf = new HtmlToPdfService("http://localhost:18183/").Start();
+
+        /// <summary>
+        /// The web request a site would be serving, from the given client address. Mono's System.Web puts its web.config
+        /// system in place of the application's configuration on first use; this host has no web.config, so App.config is put back.
+        /// </summary>
+        public static void WebRequestFrom(string address)
+        {
+            var configSystem = typeof(ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object appConfig = configSystem.GetValue(null);
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new ClientRequest(address));
+            System.Web.HttpContext.Current.Request.ServerVariables.Get("REMOTE_ADDR");
+            configSystem.SetValue(null, appConfig);
+        }
+
+        private class ClientRequest : System.Web.Hosting.SimpleWorkerRequest
+        {
+            private readonly string address;
+
+            public ClientRequest(string address) : base("/", AppDomain.CurrentDomain.BaseDirectory, "accept.aspx", "", new StringWriter())
+            {
+                this.address = address;
+            }
+
+            public override string GetRemoteAddress()
+            {
+                return address;
+            }
+        }
 
         /// <summary>
         /// Does the host's part for the generated settings classes: under the test host there is no entry assembly,
