@@ -1,10 +1,11 @@
 // Stand-in for the Messaging API (MessagingImpl.svc SendEmail and SendSMS) on localhost: it refuses a wrong secret,
-// keeps every message it is sent in Messages, and answers Success.
+// checks the recipient's address or number, keeps every message it accepts in Messages, and answers Success.
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Runtime.Serialization;
 using System.Text;
+using System.Text.RegularExpressions;
 using EasyList.Data.DAL.Repository.Entity.OTP;
 using EasyList.Data.DAL.Repository.Entity.Queue;
 
@@ -35,10 +36,16 @@ namespace VelteVo.Stubs
                 Reply(context, 404, "text/plain", "Not Found");
                 return;
             }
-            Messages.Add(Read(email ? typeof(SendEmailRequest) : typeof(SendSMSRequest), body));
+            object message = Read(email ? typeof(SendEmailRequest) : typeof(SendSMSRequest), body);
+            string refusal = email
+                ? (((SendEmailRequest)message).To ?? "").Contains("@") ? null : "Invalid address"
+                : Regex.IsMatch(((SendSMSRequest)message).ToNumber ?? "", @"^\+?\d{8,15}$") ? null : "Invalid number";
+            if (refusal == null)
+                Messages.Add(message);
+            var code = refusal == null ? ResponseCodeType.Success : ResponseCodeType.Failure;
             object response = email
-                ? (object)new SendEmailResponse { ResponseCode = ResponseCodeType.Success, ResponseDescription = "Queued" }
-                : new SendSMSResponse { ResponseCode = ResponseCodeType.Success, ResponseDescription = "Queued" };
+                ? (object)new SendEmailResponse { ResponseCode = code, ResponseDescription = refusal ?? "Queued" }
+                : new SendSMSResponse { ResponseCode = code, ResponseDescription = refusal ?? "Queued" };
             using (var stream = new MemoryStream())
             {
                 new DataContractSerializer(response.GetType()).WriteObject(stream, response);

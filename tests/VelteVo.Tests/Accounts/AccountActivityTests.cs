@@ -25,14 +25,15 @@ namespace VelteVo.Tests.Accounts
             account.Save();
             var received = TestData.NewPayment(account, 30, Day);
             var pending = TestData.NewPayment(account, 40, Day.AddDays(1), PaymentStatus.Pending);
-            pending.PaymentDetailsXml = "<PreAuthTransactionInfo><CardNumber>444433xxxxxx1111</CardNumber></PreAuthTransactionInfo>";
+            string card = "5555" + new Random().Next(10000000, 99999999) + "4444";
+            pending.PaymentDetailsXml = "<PreAuthTransactionInfo><CardNumber>" + card + "</CardNumber></PreAuthTransactionInfo>";
             pending.Save();
 
             var inMay = AccountHelper.GetInvoicePayments(0, 10, null, Day, Day.AddDays(2), new[] { "Epsilon" });
             Assert.Equal(new[] { pending.ID, received.ID }, inMay.Items.Select(p => p.ID));
             Assert.Equal(0, AccountHelper.GetInvoicePayments(0, 10, null, Day.AddDays(5), Day.AddDays(6), new[] { "Epsilon" }).TotalRecords);
             Assert.Equal(pending.ID, AccountHelper.GetPendingPayments(0, 10, vendor.ID).Items.Single().ID);
-            Assert.Equal(pending.ID, AccountHelper.GetPaymentsForCC("444433xxxxxx1111").Items.Single().ID);
+            Assert.Equal(pending.ID, AccountHelper.GetPaymentsForCC(card).Items.Single().ID);
             Assert.Contains(DataHelper.GetPaymentsToSend(), p => p.ID == received.ID);
         }
 

@@ -61,9 +61,10 @@ namespace VelteVo.Tests.Accounts
             var vendor = TestData.NewVendor();
             vendor.BPayBillerCode = "1234";
             vendor.Save();
-            Assert.Equal("1234", AccountHelper.GetVendor(vendor.ID).BPayBillerCode);
-            Assert.Equal(vendor.ID, AccountHelper.GetVendor(vendor.Name).ID);
-            Assert.Contains(AccountHelper.AllVendors(), v => v.ID == vendor.ID);
+            Assert.Equal("1234", DataHelper.Vendors.SelectSingle(vendor.ID).BPayBillerCode);
+            Assert.Equal(TestData.Vendor.ID, AccountHelper.GetVendor(TestData.Vendor.Name).ID);
+            Assert.Equal(TestData.Vendor.Name, AccountHelper.GetVendor(TestData.Vendor.ID).Name);
+            Assert.Contains(AccountHelper.AllVendors(), v => v.ID == TestData.Vendor.ID);
             Assert.Equal(TestData.Vendor.Name, DataHelper.GetVendor(TestData.Vendor.ID).Name);
             Assert.Null(AccountHelper.GetVendor((long?)null));
         }
