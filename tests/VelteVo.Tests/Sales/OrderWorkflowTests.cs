@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EasyList.Data.DAL.Repository.Entity.Queue;
 using VelteVo.Accounts;
+using VelteVo.Sales;
 using VelteVo.Sales.BLL;
 using VelteVo.Sales.DAL;
 using AccountsDBDataContext = VelteVo.Sales.DAL.AccountsDBDataContext;
@@ -241,6 +242,27 @@ namespace VelteVo.Tests.Sales
             {
                 var matches = ProvisionHelper.TrySearchMatchingAccounts(context, duplicate.Id);
                 Assert.Contains(matches, a => a.ID == order.AccountId.Value);
+            }
+        }
+    
+        [Fact]
+        public void NotificationTextsFollowRecipientNotificationAndContentType()
+        {
+            var weekly = SalesData.NewOrder(charge: 43.33m);
+            weekly.Sales_OrderItems[0].PriceType = "Weekly";
+            weekly.Sales_OrderItems[0].SalePrice = 10;
+            Guid weeklyId = SavedOrder(weekly);
+            Guid yearlyId = SavedOrder(SalesData.NewOrder(charge: 250));
+            using (var context = new AccountsDBDataContext())
+            {
+                Func<Guid, RecipientType, NotificationType, ContentType, string> text = (id, r, n, c) => NotificationHelper.GetNotificationContent(context, id, r, n, c);
+                Assert.StartsWith("To confirm your order of $250.00 and accept", text(yearlyId, RecipientType.Customer, NotificationType.Acceptance, ContentType.SMS));
+                Assert.StartsWith("To confirm your order of $10.00 per week", text(weeklyId, RecipientType.Customer, NotificationType.Acceptance, ContentType.SMS));
+                Assert.StartsWith("Sorry, we were unable to process your order of $250.00.", text(yearlyId, RecipientType.Customer, NotificationType.AcceptanceFailed, ContentType.SMS));
+                Assert.StartsWith("Your product order of $250.00 has now been confirmed successfully", text(yearlyId, RecipientType.Customer, NotificationType.HasBeenAccepted, ContentType.SMS));
+                Assert.Equal("Sorry, we were unable to process your order.", text(yearlyId, RecipientType.Customer, NotificationType.SMSAcceptableOrderNotFound, ContentType.SMS));
+                Assert.Contains("Good news, another new sale!", text(yearlyId, RecipientType.OpsTeam, NotificationType.PaymentCompleted, ContentType.Email));
+                Assert.Equal("", text(yearlyId, RecipientType.OpsTeam, NotificationType.Acceptance, ContentType.SMS));
             }
         }
     }
