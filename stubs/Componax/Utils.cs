@@ -1,8 +1,7 @@
 // Stand-in for the outside Componax utility library: the password and XML helpers VelteVo calls.
-using System.IO;
+using Componax.ExtensionMethods;
 using System.Security.Cryptography;
 using System.Text;
-using System.Xml.Serialization;
 
 namespace Componax.Utils
 {
@@ -37,11 +36,7 @@ namespace Componax.Utils
     {
         public static string ObjectToXML(object value)
         {
-            using (var writer = new StringWriter())
-            {
-                new XmlSerializer(value.GetType()).Serialize(writer, value);
-                return writer.ToString();
-            }
+            return value.ToXml();
         }
     }
 }
