@@ -187,9 +187,9 @@ namespace VelteVo.Stubs
             Transaction transaction;
             string id = (string)request["TransactionID"];
             if (id == null || !Transactions.TryGetValue(id, out transaction) || !transaction.Authorised)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6134" };
+                return Refusal("V6134");
             if (transaction.Closed)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6132" };
+                return Refusal("V6132");
             transaction.Closed = true;
             return new JObject { ["TransactionID"] = NewTransaction(0, false), ["TransactionStatus"] = true, ["ResponseCode"] = "00", ["ResponseMessage"] = "A2000" };
         }
@@ -200,11 +200,11 @@ namespace VelteVo.Stubs
             string id = (string)request["TransactionId"];
             int amount = (int?)request["Payment"]?["TotalAmount"] ?? 0;
             if (id == null || !Transactions.TryGetValue(id, out transaction) || !transaction.Authorised)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6134" };
+                return Refusal("V6134");
             if (transaction.Closed)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6132" };
+                return Refusal("V6132");
             if (amount <= 0 || amount > transaction.Amount)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6011" };
+                return Refusal("V6011");
             if (Approve)
                 transaction.Closed = true;
             return Charge(request, amount, false);
@@ -215,13 +215,13 @@ namespace VelteVo.Stubs
             Transaction transaction;
             int amount = (int?)request["Refund"]?["TotalAmount"] ?? 0;
             if (!Transactions.TryGetValue(id, out transaction) || transaction.Authorised)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6113" };
+                return Refusal("V6113");
             if (transaction.Refunded >= transaction.Amount)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6152" };
+                return Refusal("V6152");
             if (amount <= 0)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6150" };
+                return Refusal("V6150");
             if (amount > transaction.Amount - transaction.Refunded)
-                return new JObject { ["TransactionStatus"] = false, ["Errors"] = "V6151" };
+                return Refusal("V6151");
             if (Approve)
                 transaction.Refunded += amount;
             var answer = Charge(request, 0, false);
@@ -298,6 +298,11 @@ namespace VelteVo.Stubs
         }
 
         #endregion
+
+        private static JObject Refusal(string errors)
+        {
+            return new JObject { ["TransactionStatus"] = false, ["Errors"] = errors };
+        }
 
         private string NewTransaction(int amount, bool authorise)
         {
