@@ -89,38 +89,29 @@ namespace System.Data.SqlServerCe
             sql = ReplaceCalls(sql, "CONVERT", a => "CAST(" + a[1] + " AS " + a[0] + ")");
             sql = ReplaceCalls(sql, "LEN", a => "length(" + a[0] + ")");
             sql = ReplaceCalls(sql, "CHARINDEX", a => "instr(" + a[1] + ", " + a[0] + ")");
-            sql = ReplaceCalls(sql, "DATEADD", a => "datetime(" + a[2] + ", (" + a[1] + ") || ' " + DatePart(a[0]) + "')");
-            sql = ReplaceCalls(sql, "DATEPART", a => "CAST(strftime('" + DateFormat(a[0]) + "', " + a[1] + ") AS INTEGER)");
+            sql = ReplaceCalls(sql, "DATEADD", a => "datetime(" + a[2] + ", (" + a[1] + ") || ' " + DatePart(a[0], 0) + "')");
+            sql = ReplaceCalls(sql, "DATEPART", a => "CAST(strftime('" + DatePart(a[0], 1) + "', " + a[1] + ") AS INTEGER)");
             sql = ReplaceCalls(sql, "CONTAINS", a => a[0] + " LIKE '%' || " + a[1] + " || '%'");
             return MoveTopToLimit(sql);
         }
 
-        private static string DatePart(string part)
+        /// <summary>T-SQL date parts: SQLite's datetime() modifier unit and strftime() format.</summary>
+        private static readonly Dictionary<string, string[]> DateParts = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase)
         {
-            switch (part.Trim().ToUpperInvariant())
-            {
-                case "YEAR": return "years";
-                case "MONTH": return "months";
-                case "DAY": return "days";
-                case "HOUR": return "hours";
-                case "MINUTE": return "minutes";
-                case "SECOND": return "seconds";
-                default: throw new NotSupportedException("DATEADD " + part);
-            }
-        }
+            { "YEAR", new[] { "years", "%Y" } },
+            { "MONTH", new[] { "months", "%m" } },
+            { "DAY", new[] { "days", "%d" } },
+            { "HOUR", new[] { "hours", "%H" } },
+            { "MINUTE", new[] { "minutes", "%M" } },
+            { "SECOND", new[] { "seconds", "%S" } },
+        };
 
-        private static string DateFormat(string part)
+        private static string DatePart(string part, int form)
         {
-            switch (part.Trim().ToUpperInvariant())
-            {
-                case "YEAR": return "%Y";
-                case "MONTH": return "%m";
-                case "DAY": return "%d";
-                case "HOUR": return "%H";
-                case "MINUTE": return "%M";
-                case "SECOND": return "%S";
-                default: throw new NotSupportedException("DATEPART " + part);
-            }
+            string[] forms;
+            if (!DateParts.TryGetValue(part.Trim(), out forms))
+                throw new NotSupportedException("Date part " + part);
+            return forms[form];
         }
 
         /// <summary>Rewrites each call of the function, innermost first, from its top-level arguments.</summary>
