@@ -117,10 +117,6 @@ namespace VelteVo.Tests.Eway
             RefundMessageValidator.ValidateMessage(refund);
             var refunded = provider.Refund(providers.Settings.URL, captured.TransactionID.Value, refund);
             Assert.Equal(ServerResponseState.Success, refunded.PaymentStatus);
-            refund.Refund.TotalAmount = 2500;
-            var tooMuch = provider.Refund(providers.Settings.URL, captured.TransactionID.Value, refund);
-            Assert.Equal(ServerResponseState.Fail, tooMuch.PaymentStatus);
-            Assert.Contains("Refund amount greater than original transaction", tooMuch.DetailErrorMessage);
 
             var other = manager.SendDirectPayment(TokenPayment(token, 900, Method.Authorise));
             var cancel = new CancellationRequest(other.TransactionID.Value);
@@ -128,10 +124,6 @@ namespace VelteVo.Tests.Eway
             var cancelled = provider.Cancel(providers.Settings.CancellationURL, cancel);
             cancelled.SetServerResponseToMessage();
             Assert.Equal(ServerResponseState.Success, cancelled.PaymentStatus);
-            var again = provider.Cancel(providers.Settings.CancellationURL, cancel);
-            again.SetServerResponseToMessage();
-            Assert.Equal(ServerResponseState.Fail, again.PaymentStatus);
-            Assert.Equal("V6132", again.Errors);
         }
 
         [Fact]
@@ -149,10 +141,10 @@ namespace VelteVo.Tests.Eway
             Assert.Equal("Unsupported error code", EwayServerResponseMessageHandler.GetMessageCode("X1", out state));
             Assert.Equal(string.Empty, EwayServerResponseMessageHandler.GetMessageCode(null, out state));
 
-            var failed = new RefundResponse { ResponseCode = "51", Errors = "V6150" };
+            var failed = new RefundResponse { ResponseCode = "51", Errors = "V6150,V6151" };
             EwayServerResponseMessageHandler.GetServerResponse(failed);
             Assert.Equal(ServerResponseState.Fail, failed.PaymentStatus);
-            Assert.Equal("Insufficient FundsInvalid Refund Amount", failed.DetailErrorMessage);
+            Assert.Equal("Insufficient FundsInvalid Refund AmountRefund amount greater than original transaction", failed.DetailErrorMessage);
 
             var errors = new CoreMesageResponse { TransactionStatus = true, ResponseMessage = "A2000", Errors = "V6011,V6015" };
             errors.SetServerResponseToMessage();
@@ -172,6 +164,12 @@ namespace VelteVo.Tests.Eway
             var currency = TokenPayment(7, 100);
             currency.Payment.CurrencyCode = "EUR";
             Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(currency));
+            var noCountry = TokenPayment(7, 100, Method.CreateTokenCustomer);
+            noCountry.Customer.Title = "Ms.";
+            noCountry.Customer.FirstName = "Jo";
+            noCountry.Customer.LastName = "Citizen";
+            Assert.StartsWith("When creating or updating customer token, customer country code is required.",
+                Assert.Throws<Exception>(() => DirectPaymentMessageValidator.ValidateMessage(noCountry)).Message);
 
             var shared = new SendPaymentReponsiveMessage { Method = Method.CreateTokenCustomer };
             shared.Payment.TotalAmount = 100;

@@ -76,7 +76,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 if (string.IsNullOrEmpty(message.Customer.LastName))
                     throw new System.Exception("When creating or updating customer token, customer last name is required.");
 
-                if (!_supportedCustomerCountryCodeList.Contains(message.Customer.Country.ToUpper()))
+                if (string.IsNullOrEmpty(message.Customer.Country) || !_supportedCustomerCountryCodeList.Contains(message.Customer.Country.ToUpper()))
                     throw new System.Exception("When creating or updating customer token, customer country code is required. For example, AU = Australia, US = America");
             }
         }

@@ -29,7 +29,8 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             }
 
             var errorStatus = ServerResponseState.Fail;
-            responseMessage.DetailErrorMessage += GetMessageCode(responseMessage.Errors, out errorStatus);
+            foreach (var errorCode in (responseMessage.Errors ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                responseMessage.DetailErrorMessage += GetMessageCode(errorCode, out errorStatus);
             responseMessage.PaymentStatus = errorStatus;
             return responseMessage;
         }
