@@ -463,7 +463,7 @@ namespace VelteVo.Accounts
             {
                 log.Debug("Payment unsuccessful");
                 log.Debug("-----------------------------------------------------------");
-                return new ProcessPaymentResponse(false, ewayResponse.Error);
+                return new ProcessPaymentResponse(false, ewayResponse.Error) { Error = ewayResponse.Error };
             }
         }
 
@@ -533,7 +533,7 @@ namespace VelteVo.Accounts
                 log.Debug("Payment unsuccessful");
                 log.Debug("-----------------------------------------------------------");
 
-                return new ProcessPaymentResponse(false, ewayResponse.Error);
+                return new ProcessPaymentResponse(false, ewayResponse.Error) { Error = ewayResponse.Error };
             }
         }
 
@@ -586,7 +586,7 @@ namespace VelteVo.Accounts
                 log.Debug("Complete Payment unsuccessful");
                 log.Debug("-----------------------------------------------------------");
 
-                return new ProcessPaymentResponse(false, ewayResponse.Error);
+                return new ProcessPaymentResponse(false, ewayResponse.Error) { Error = ewayResponse.Error };
             }
         }
 
@@ -639,7 +639,7 @@ namespace VelteVo.Accounts
                 log.Debug("VOID Payment unsuccessful");
                 log.Debug("-----------------------------------------------------------");
 
-                return new ProcessPaymentResponse(false, ewayResponse.Error);
+                return new ProcessPaymentResponse(false, ewayResponse.Error) { Error = ewayResponse.Error };
             }
         }
     }

@@ -29,8 +29,9 @@ namespace VelteVo.Tests.Accounts
             pending.PaymentDetailsXml = "<PreAuthTransactionInfo><CardNumber>" + card + "</CardNumber></PreAuthTransactionInfo>";
             pending.Save();
 
-            var inMay = AccountHelper.GetInvoicePayments(0, 10, null, Day, Day.AddDays(2), new[] { "Epsilon" });
+            var inMay = AccountHelper.GetInvoicePayments(0, 10, vendor.ID, Day, Day.AddDays(2), new[] { "Epsilon" });
             Assert.Equal(new[] { pending.ID, received.ID }, inMay.Items.Select(p => p.ID));
+            Assert.Equal(0, AccountHelper.GetInvoicePayments(0, 10, TestData.Vendor.ID, Day, Day.AddDays(2), new[] { "Epsilon" }).TotalRecords);
             Assert.Equal(0, AccountHelper.GetInvoicePayments(0, 10, null, Day.AddDays(5), Day.AddDays(6), new[] { "Epsilon" }).TotalRecords);
             Assert.Equal(pending.ID, AccountHelper.GetPendingPayments(0, 10, vendor.ID).Items.Single().ID);
             Assert.Equal(pending.ID, AccountHelper.GetPaymentsForCC(card).Items.Single().ID);

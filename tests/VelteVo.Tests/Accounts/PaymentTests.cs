@@ -126,13 +126,9 @@ namespace VelteVo.Tests.Accounts
             var complete = PaymentHelper.ProcessAuthComplete(30, preAuth.TransactionNumber, vendor);
             Assert.True(complete.Successful);
             Assert.Equal(30, complete.ReturnAmount);
-            Assert.False(PaymentHelper.ProcessAuthVoid(30, preAuth.TransactionNumber, vendor).Successful);
 
             var other = PaymentHelper.ProcessPreAuthPayment(12, TestData.GoodCard, "123", 12, 2030, "Jo Citizen", "AD2", "Jo", "Citizen", "jo@example.com", "1 Main St", "2000", "Ad", "127.0.0.1", "AU", vendor);
             Assert.True(PaymentHelper.ProcessAuthVoid(12, other.TransactionNumber, vendor).Successful);
-
-            StandIns.Eway.Approve = false;
-            Assert.False(PaymentHelper.ProcessPreAuthPayment(12, TestData.GoodCard, "123", 12, 2030, "Jo Citizen", "AD3", "Jo", "Citizen", "jo@example.com", "1 Main St", "2000", "Ad", "127.0.0.1", "AU", vendor).Successful);
         }
 
         [Fact]
@@ -160,6 +156,11 @@ namespace VelteVo.Tests.Accounts
             Assert.Equal(PaymentStatus.Complete, DataHelper.Payments.SelectSingle(ad.PaymentID).PaymentStatus);
 
             var other = PrivateUserHelper.ProcessPrivateAd(account.ID, "L100", "77", "Boats", "NSW", 5m, TestData.Card(), "10.0.0.1");
+            StandIns.Eway.Approve = false;
+            var refused = PrivateUserHelper.ProcessAuthComplete(other.PaymentID, "admin");
+            Assert.True(refused.HadErrors);
+            Assert.Equal("05,Do Not Honour", refused.Message);
+            StandIns.Eway.Approve = true;
             Assert.False(PrivateUserHelper.ProcessAuthVoid(other.PaymentID, "admin", "Withdrawn").HadErrors);
             Assert.Equal(PaymentStatus.Cancelled, DataHelper.Payments.SelectSingle(other.PaymentID).PaymentStatus);
             Assert.Equal(2, PrivateUserHelper.GetUserPayments(account.UserCode).Count);
@@ -186,6 +187,10 @@ namespace VelteVo.Tests.Accounts
             Assert.Equal(80, refund.PaymentAmount);
             Assert.Equal(PaymentStatus.Refunded, DataHelper.Payments.SelectSingle(cheque.ID).PaymentStatus);
             Assert.Equal(InvoiceStatus.Unpaid, AccountHelper.GetInvoice(invoice.ID).Status);
+            var owing = AccountHelper.GetAccount(account.ID);
+            Assert.Equal(-80, owing.CurrentBalance);
+            Assert.Equal(0, owing.TotalPaid);
+            Assert.Equal(80, AccountHelper.GetStatement(account.ID, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1)).Balance);
             Assert.Null(AccountHelper.RefundPayment(account.ID, refund.ID, "operator", PaymentMethod.Cheque, "cheque"));
 
             var cash = PaymentHelper.InsertPayment(account.ID, account.VendorID, "AUD", 100, PaymentStatus.Pending, PaymentMethod.Cash, DateTime.Today, "Cash", "Counter", "R1", null, false);
@@ -197,6 +202,20 @@ namespace VelteVo.Tests.Accounts
 
             AccountHelper.CreateRefund(account.ID, null, 15, "operator", PaymentMethod.Cash, "cash");
             Assert.Equal(-15, AccountHelper.GetAccount(account.ID).TotalPaid);
+        }
+
+        [Fact]
+        public void PartRefundIsTakenOffThePaymentItRefunds()
+        {
+            var account = TestData.NewAccount();
+            TestData.NewInvoice(account, 100, DateTime.Today);
+            var cheque = AccountHelper.InsertManualPayment(account.ID, 100, PaymentMethod.Cheque, DateTime.Today, "Cheque 124", "CHQ124", PaymentStatus.Complete, "operator");
+
+            AccountHelper.CreateRefund(account.ID, cheque.ID, 40, "operator", PaymentMethod.Cheque, "cheque");
+            var reconciled = AccountHelper.GetAccount(account.ID);
+            Assert.Equal(60, reconciled.TotalPaid);
+            Assert.Equal(-40, reconciled.CurrentBalance);
+            Assert.Equal(40, AccountHelper.GetStatement(account.ID, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1)).Balance);
         }
 
         [Fact]

@@ -223,7 +223,7 @@ namespace VelteVo.Accounts
 
         public decimal TotalOfInvoices { get { return this.Invoices.Where(i => i.Credit == false).Select(i => i.TotalAmount).Sum(); } }
         public decimal TotalOfCreditNotes { get { return this.Invoices.Where(i => i.IsCreditNote == true).Select(i => i.TotalAmount).Sum(); } }
-        public decimal TotalOfPayments { get { return this.Payments.Where(p => p.IsRefund == false && (p.PaymentStatus == PaymentStatus.Complete || p.PaymentStatus == PaymentStatus.Pending)).Select(p => p.PaymentAmount).Sum(); } }
+        public decimal TotalOfPayments { get { return this.Payments.Where(p => p.IsRefund == false && (p.PaymentStatus == PaymentStatus.Complete || p.PaymentStatus == PaymentStatus.Pending || p.PaymentStatus == PaymentStatus.Refunded)).Select(p => p.PaymentAmount).Sum(); } }
         public decimal TotalOfRefunds { get { return this.Payments.Where(p => p.IsRefund == true).Select(p => p.PaymentAmount).Sum(); } }
 
         public decimal AccountValue { get { return this.TotalOfInvoices + this.TotalOfCreditNotes; } }

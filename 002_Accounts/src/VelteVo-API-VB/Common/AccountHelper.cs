@@ -156,6 +156,8 @@ namespace VelteVo.Accounts
 					where p.PaymentDate >= startDate && p.PaymentDate <= endDate
 					select p;
 
+			if (vendorID != null) query = from p in query where p.VendorID == vendorID select p;
+
 			// If we have specified keywords then use them to filter the query
 			if (keywords != null && keywords.Length > 0)
 			{
@@ -471,7 +473,7 @@ namespace VelteVo.Accounts
 			var account = GetAccount(id);
 
 			// Get all the payments for the account, as well as the invoices that haven't been paid in full
-			var payments = db.Payments.Where(p => p.AccountID == id && p.IsRefund == false && (p.PaymentStatusID == 100 || p.PaymentStatusID == 0)).ToList();
+			var payments = db.Payments.Where(p => p.AccountID == id && p.IsRefund == false && (p.PaymentStatusID == 100 || p.PaymentStatusID == 0 || p.PaymentStatusID == 400)).ToList();
 			var orphanrefunds = db.Payments.Where(r => r.AccountID == id && r.IsRefund == true && r.RefundedPaymentID == null).ToList(); // refunds that don't have a payment, store it as a credit for the account
 			var invoices = db.Invoices.Where(i => i.AccountID == id && i.TotalAmount < 0).Select(i => i.TotalAmount).ToList(); // We need all the invoices that are credit notes for the account as well to consider when assigning payments
 			var totalCredits = invoices.Count == 0 ? 0 : -invoices.Sum();
@@ -755,8 +757,8 @@ namespace VelteVo.Accounts
 									{
 										Date = payment.PaymentDate,
 										Description = payment.PaymentMethodDescription,
-										Credit = payment.PaymentAmount,
-										Debit = 0,
+										Credit = 0,
+										Debit = payment.PaymentAmount,
 										Reference = payment.ID.ToString(),
 										Status = payment.StatusDescription,
 										Type = "Refund",

@@ -833,7 +833,7 @@ namespace VelteVo.Accounts
             {
                 if (IsRefund || RefundPayments == null || RefundPayments.Count == 0) return 0;
 
-                return (from r in RefundPayments select -r.PaymentAmount).Sum();
+                return (from r in RefundPayments select r.PaymentAmount).Sum();
             }
         }
 
