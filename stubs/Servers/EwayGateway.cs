@@ -1,5 +1,6 @@
 // Stand-in for the eWAY payment gateway (a billing service): its XML direct API and its Rapid JSON API, on localhost.
-// It checks what the gateway checks and answers declined ("unpaid") unless Approve is set, which only a test's own call does.
+// It checks what the gateway checks and answers every charge declined ("unpaid") unless Approve is set, which only a test's own call does;
+// a request that charges nothing (saving or updating a token customer) is not a payment and is answered as saved.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +15,8 @@ namespace VelteVo.Stubs
     {
         private readonly string rapidKey;
         private readonly string rapidPassword;
+        private readonly string prefix;
+        private readonly Dictionary<string, JObject> accessCodeResults = new Dictionary<string, JObject>();
         private int lastNumber = 10000;
 
         public class Transaction
@@ -36,6 +39,7 @@ namespace VelteVo.Stubs
         {
             this.rapidKey = rapidKey;
             this.rapidPassword = rapidPassword;
+            this.prefix = prefix.TrimEnd('/');
         }
 
         protected override void Handle(HttpListenerContext context, string body)
@@ -120,7 +124,7 @@ namespace VelteVo.Stubs
                 new XElement("ewayTrxnOption1", field("ewayOption1")),
                 new XElement("ewayTrxnOption2", field("ewayOption2")),
                 new XElement("ewayTrxnOption3", field("ewayOption3")),
-                new XElement("ewayAuthCode", Approve ? "123456" : null),
+                new XElement("ewayAuthCode", AuthorisationCode(number)),
                 new XElement("ewayReturnAmount", amount),
                 new XElement("ewayTrxnError", Approve ? "00,Transaction Approved" : "05,Do Not Honour"));
             if (path.Contains("_beagle"))
@@ -141,23 +145,25 @@ namespace VelteVo.Stubs
                 return new JObject { ["Errors"] = errors };
             string code = "AC" + (++lastNumber);
             AccessCodes[code] = request;
-            return new JObject { ["AccessCode"] = code, ["SharedPaymentUrl"] = "https://secure.stand-in/" + code };
+            return new JObject { ["AccessCode"] = code, ["SharedPaymentUrl"] = prefix + "/SharedPage/" + code };
         }
 
         private JObject ReadAccessCode(string code)
         {
-            JObject request;
+            JObject request, answer;
+            if (accessCodeResults.TryGetValue(code, out answer))
+                return answer;
             if (!AccessCodes.TryGetValue(code, out request))
                 return new JObject { ["AccessCode"] = code, ["Errors"] = "V6107" };
             int amount = (int?)request["Payment"]?["TotalAmount"] ?? 0;
-            var answer = Charge(request, amount, false);
+            answer = amount == 0 ? NoCharge() : Charge(request, amount, false);
             answer["AccessCode"] = code;
             answer["TotalAmount"] = amount;
             answer["InvoiceNumber"] = request["Payment"]?["InvoiceNumber"];
             answer["InvoiceReference"] = request["Payment"]?["InvoiceReference"];
             if ((string)request["Method"] != "ProcessPayment")
                 answer["TokenCustomerID"] = SaveTokenCustomer((JObject)request["Customer"]);
-            return answer;
+            return accessCodeResults[code] = answer;
         }
 
         private JObject DirectPayment(JObject request)
@@ -175,7 +181,7 @@ namespace VelteVo.Stubs
             if (method == "CreateTokenCustomer" || method == "UpdateTokenCustomer")
                 token = SaveTokenCustomer(customer);
             int amount = (int?)request["Payment"]?["TotalAmount"] ?? 0;
-            var answer = Charge(request, amount, method == "Authorise");
+            var answer = amount == 0 ? NoCharge() : Charge(request, amount, method == "Authorise");
             answer["TotalAmount"] = amount;
             answer["TransactionType"] = request["TransactionType"];
             answer["Customer"] = token.HasValue ? TokenCustomers[token.Value] : new JObject();
@@ -242,11 +248,12 @@ namespace VelteVo.Stubs
         {
             if (!Approve)
                 return new JObject { ["TransactionStatus"] = false, ["ResponseCode"] = "05", ["ResponseMessage"] = "D4405" };
+            string number = NewTransaction(amount, authorise);
             return new JObject
             {
-                ["TransactionID"] = int.Parse(NewTransaction(amount, authorise)),
+                ["TransactionID"] = int.Parse(number),
                 ["TransactionStatus"] = true,
-                ["AuthorisationCode"] = "123456",
+                ["AuthorisationCode"] = AuthorisationCode(number),
                 ["ResponseCode"] = "00",
                 ["ResponseMessage"] = "A2000"
             };
@@ -298,6 +305,17 @@ namespace VelteVo.Stubs
         }
 
         #endregion
+
+        /// <summary>The answer to a request that charges nothing, such as saving a token customer: no transaction is made.</summary>
+        private static JObject NoCharge()
+        {
+            return new JObject { ["TransactionStatus"] = false, ["ResponseCode"] = "00", ["ResponseMessage"] = "A2000" };
+        }
+
+        private static string AuthorisationCode(string transactionNumber)
+        {
+            return transactionNumber?.PadLeft(6, '0');
+        }
 
         private static JObject Refusal(string errors)
         {

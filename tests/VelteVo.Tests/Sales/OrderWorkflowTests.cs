@@ -43,6 +43,8 @@ namespace VelteVo.Tests.Sales
                 var email = (SendEmailRequest)StandIns.Messaging.Messages.Single();
                 Assert.Equal("SalesOrderAcceptanceEmailWithWebLink", email.TemplateName);
                 Assert.Equal(id.ToString(), email.NameValues["Id"]);
+                Guid unknown = Guid.NewGuid();
+                Assert.Equal("Sales Order: " + unknown + " not found.", Assert.Throws<ApplicationException>(() => Sales_OrderHelper.SubmitOrder(context, unknown, null, "rep")).Message);
             }
             using (var context = new AccountsDBDataContext())
             {
@@ -116,19 +118,22 @@ namespace VelteVo.Tests.Sales
             }
         }
 
+        private static string AccessCodeFor(AccountsDBDataContext context, Guid id)
+        {
+            var providers = VelteVo.EwayAPI.SecurePayment.PaymentFactory.SetupProviders();
+            var message = VelteVo.Sales.SalesPaymentMessageCreator.CreateBasicPaymentMessage(context.Sales_Orders.Single(o => o.Id == id));
+            message.Method = VelteVo.EwayAPI.SecurePayment.Method.TokenPayment;
+            message.RedirectUrl = "http://localhost/accepted";
+            return providers.SharedPageProvider.SendPayment<VelteVo.EwayAPI.SecurePayment.ResponsivePage.SendPaymentReponsiveMessage, VelteVo.EwayAPI.SecurePayment.ResponsivePage.SendPaymentResponsiveResponse>(providers.Settings.SharedPaymentGetAccessCodeURL, message).AccessCode;
+        }
+
         [Fact]
         public void OrderIsAcceptedThroughTheSharedPagesAccessCode()
         {
             var order = Submitted(SalesData.NewOrder(charge: 80.50m));
-            var providers = VelteVo.EwayAPI.SecurePayment.PaymentFactory.SetupProviders();
             using (var context = new AccountsDBDataContext())
             {
-                var message = VelteVo.Sales.SalesPaymentMessageCreator.CreateBasicPaymentMessage(context.Sales_Orders.Single(o => o.Id == order.Id));
-                message.Method = VelteVo.EwayAPI.SecurePayment.Method.TokenPayment;
-                message.RedirectUrl = "http://localhost/accepted";
-                var code = providers.SharedPageProvider.SendPayment<VelteVo.EwayAPI.SecurePayment.ResponsivePage.SendPaymentReponsiveMessage, VelteVo.EwayAPI.SecurePayment.ResponsivePage.SendPaymentResponsiveResponse>(providers.Settings.SharedPaymentGetAccessCodeURL, message);
-
-                var accepted = Sales_OrderHelper.AcceptOrder(context, order.Id, code.AccessCode, "Sam Buyer");
+                var accepted = Sales_OrderHelper.AcceptOrder(context, order.Id, AccessCodeFor(context, order.Id), "Sam Buyer");
                 Assert.Equal("Accepted", accepted.OrderStatus);
                 Assert.Equal("Payment Complete", accepted.PaymentStatus);
                 var payment = DataHelper.Payments.SelectSingle(accepted.PaymentId.Value);
@@ -136,6 +141,20 @@ namespace VelteVo.Tests.Sales
                 Assert.Equal(8050, StandIns.Eway.Transactions[payment.PaymentReference].Amount);
                 Assert.NotNull(AccountHelper.GetAccount(accepted.AccountId.Value).CustomerTokenId);
             }
+        }
+
+        [Fact]
+        public void DeclinedTokenChargeThroughTheAccessCodeLeavesTheOrderUnaccepted()
+        {
+            var order = Submitted(SalesData.NewOrder(charge: 80.50m));
+            StandIns.Eway.Approve = false;
+            using (var context = new AccountsDBDataContext())
+            {
+                string code = AccessCodeFor(context, order.Id);
+                Assert.Contains("Do Not Honour", Assert.Throws<ApplicationException>(() => Sales_OrderHelper.AcceptOrder(context, order.Id, code, "Sam Buyer")).Message);
+            }
+            using (var context = new AccountsDBDataContext())
+                Assert.Equal("Awaiting Acceptance", context.Sales_Orders.Single(o => o.Id == order.Id).OrderStatus);
         }
 
         [Fact]

@@ -212,7 +212,7 @@ namespace VelteVo.Sales.BLL
             try
             {
                 salesOrder = context.Sales_Orders.FirstOrDefault(so => so.Id == salesOrderId);
-                isResubmit = ValidateSalesOrder(context, creditCardInfo, existingAccountId, salesOrder);
+                isResubmit = ValidateSalesOrder(context, creditCardInfo, existingAccountId, salesOrder, salesOrderId);
                 CreateUserAccountAndProvisioning(context, salesOrderId, userName, salesOrder);
                 HandleSalesOrderPayment(context, salesOrderId, creditCardInfo, userName, salesOrder);
                 SendCustomerAcceptance(context, salesOrderId, userName);
@@ -339,12 +339,12 @@ namespace VelteVo.Sales.BLL
         }
 
         private static bool ValidateSalesOrder(AccountsDBDataContext context, CreditCardInfo creditCardInfo,
-            long existingAccountId, Sales_Order salesOrder)
+            long existingAccountId, Sales_Order salesOrder, Guid salesOrderId)
         {
             bool isResubmit = false;
             if (salesOrder == null)
             {
-                throw new ApplicationException(salesOrderNotFoundMessage);
+                throw new ApplicationException(string.Format(salesOrderNotFoundMessage, salesOrderId));
             }
 
             if (salesOrder.OrderStatus == OrderStatus.Awaiting_Acceptance.GetDescription())
@@ -838,7 +838,7 @@ namespace VelteVo.Sales.BLL
             try
             {
                 salesOrder = context.Sales_Orders.FirstOrDefault(so => so.Id == salesOrderId);
-                isResubmit = ValidateSalesOrder(context, existingAccountId, salesOrder);
+                isResubmit = ValidateSalesOrder(context, existingAccountId, salesOrder, salesOrderId);
                 CreateUserAccountAndProvisioning(context, salesOrderId, userName, salesOrder);
                 SendCustomerAcceptance(context, salesOrderId, userName);
 
@@ -872,12 +872,12 @@ namespace VelteVo.Sales.BLL
         }
 
         private static bool ValidateSalesOrder(AccountsDBDataContext context,
-            long existingAccountId, Sales_Order salesOrder)
+            long existingAccountId, Sales_Order salesOrder, Guid salesOrderId)
         {
             bool isResubmit = false;
             if (salesOrder == null)
             {
-                throw new ApplicationException(salesOrderNotFoundMessage);
+                throw new ApplicationException(string.Format(salesOrderNotFoundMessage, salesOrderId));
             }
 
             if (salesOrder.OrderStatus == OrderStatus.Awaiting_Acceptance.GetDescription())
