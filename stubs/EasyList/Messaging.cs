@@ -8,8 +8,7 @@ namespace EasyList.Data.DAL.Repository.Entity.OTP
     public enum ResponseCodeType
     {
         Success,
-        Failure,
-        Unauthorised
+        Failure
     }
 }
 

@@ -17,6 +17,8 @@ namespace VelteVo.Tests
             LoadSettings(VelteVo.Sales.Properties.Settings.Default);
             foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "AccountsDB.sdf*"))
                 File.Delete(file);
+            var pdf = new Uri(VelteVo.Accounts.Properties.Settings.Default.VelteVo_Accounts_PdfWebService_Service);
+            HtmlToPdf = new HtmlToPdfService(pdf.GetLeftPart(UriPartial.Authority) + "/").Start();
         }
 
         public static readonly EwayGateway Eway = (EwayGateway)new EwayGateway(
@@ -28,7 +30,7 @@ namespace VelteVo.Tests
             "http://" + ConfigurationManager.AppSettings["MessagingAPIHost"] + "/",
             ConfigurationManager.AppSettings["MessagingAPISecret"]).Start();
 
-        public static readonly StandInServer HtmlToPdf = new HtmlToPdfService("http://localhost:18183/").Start();
+        public static readonly StandInServer HtmlToPdf;
 
         /// <summary>
         /// The web request a site would be serving, from the given client address. Mono's System.Web puts its web.config

@@ -7,7 +7,7 @@ namespace VelteVo.EwayAPI
 	/// </summary>
 	public static class ProcessingUri
 	{
-		private static readonly string BaseUri = ConfigurationManager.AppSettings["EwayGatewayURL"] ?? "https://www.eway.com.au";
+		private static readonly string BaseUri = ConfigurationManager.AppSettings["EwayGatewayURL"];
 
 		public static readonly string TestGatewayWithoutCVN = BaseUri + "/gateway/xmltest/testpage.asp";
 		public static readonly string TestGatewayWithCVN = BaseUri + "/gateway_cvn/xmltest/testpage.asp";

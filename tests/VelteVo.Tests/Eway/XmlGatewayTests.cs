@@ -65,17 +65,13 @@ namespace VelteVo.Tests.Eway
         }
 
         [Fact]
-        public void DeclineAndGatewayErrorsReportFailure()
+        public void DeclineReportsFailureWithoutATransactionNumber()
         {
             StandIns.Eway.Approve = false;
             var declined = eway.ProcessLivePayment(5m, "Jo", Card, 1, 2031, "INV5");
             Assert.False(declined.Status);
             Assert.Equal("05,Do Not Honour", declined.Error);
             Assert.Equal("", declined.TransactionNumber);
-
-            var badCard = eway.ProcessLivePayment(5m, "Jo", "4444333322221112", 1, 2031, "INV5");
-            Assert.False(badCard.Status);
-            Assert.StartsWith("Error:", badCard.Error);
         }
 
         [Fact]

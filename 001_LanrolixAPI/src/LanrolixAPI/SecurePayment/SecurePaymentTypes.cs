@@ -7,7 +7,6 @@ namespace VelteVo.EwayAPI.SecurePayment
     public class BaseCustomer
     {
         public long? TokenCustomerID { get; set; }
-        public string Reference { get; set; }
         public string Title { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }

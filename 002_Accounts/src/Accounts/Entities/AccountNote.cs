@@ -39,9 +39,15 @@ namespace VelteVo.Accounts
                         previousValue.AccountNotes.Remove(this);
                     }
                     this._Account.Entity = value;
-                    this._AccountID = (value != null) ? value.ID : default(long);
                     if (value != null)
+                    {
                         value.AccountNotes.Add(this);
+                        this._AccountID = value.ID;
+                    }
+                    else
+                    {
+                        this._AccountID = default(long);
+                    }
                 }
             }
         }

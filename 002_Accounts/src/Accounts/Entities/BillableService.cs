@@ -96,9 +96,15 @@ namespace VelteVo.Accounts
                         previousValue.BillableServices.Remove(this);
                     }
                     this._Account.Entity = value;
-                    this._AccountID = (value != null) ? value.ID : default(long);
                     if (value != null)
+                    {
                         value.BillableServices.Add(this);
+                        this._AccountID = value.ID;
+                    }
+                    else
+                    {
+                        this._AccountID = default(long);
+                    }
                 }
             }
         }
@@ -118,9 +124,15 @@ namespace VelteVo.Accounts
                         previousValue.BillableServices.Remove(this);
                     }
                     this._BillableItem.Entity = value;
-                    this._BillableItemID = (value != null) ? value.ID : default(long);
                     if (value != null)
+                    {
                         value.BillableServices.Add(this);
+                        this._BillableItemID = value.ID;
+                    }
+                    else
+                    {
+                        this._BillableItemID = default(long);
+                    }
                 }
             }
         }

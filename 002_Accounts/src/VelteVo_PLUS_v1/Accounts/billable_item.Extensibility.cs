@@ -7,8 +7,6 @@ namespace VelteVo.Accounts
 	public partial class BillableItem
 	{
     #region Extensibility Method Definitions
-    partial void OnLoaded();
-    partial void OnValidate(System.Data.Linq.ChangeAction action);
     partial void OnCreated();
     partial void OnIDChanging(long value);
     partial void OnIDChanged();

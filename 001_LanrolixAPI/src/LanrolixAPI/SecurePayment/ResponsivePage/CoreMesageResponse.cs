@@ -46,17 +46,5 @@ namespace VelteVo.EwayAPI.SecurePayment.ResponsivePage
 
     public class ShippingAddress
     {
-        public string ShippingMethod { get; set; }
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string Street1 { get; set; }
-        public string Street2 { get; set; }
-        public string City { get; set; }
-        public string State { get; set; }
-        public string Country { get; set; }
-        public string PostalCode { get; set; }
-        public string Email { get; set; }
-        public string Phone { get; set; }
-        public string Fax { get; set; }
     }
 }

@@ -66,9 +66,15 @@ namespace VelteVo.Sales.DAL
                         previousValue.Payments.Remove(this);
                     }
                     this._Account.Entity = value;
-                    this._AccountID = (value != null) ? value.ID : default(long);
                     if (value != null)
+                    {
                         value.Payments.Add(this);
+                        this._AccountID = value.ID;
+                    }
+                    else
+                    {
+                        this._AccountID = default(long);
+                    }
                 }
             }
         }
@@ -88,9 +94,15 @@ namespace VelteVo.Sales.DAL
                         previousValue.Payments.Remove(this);
                     }
                     this._Vendor.Entity = value;
-                    this._VendorID = (value != null) ? value.ID : default(long?);
                     if (value != null)
+                    {
                         value.Payments.Add(this);
+                        this._VendorID = value.ID;
+                    }
+                    else
+                    {
+                        this._VendorID = default(long?);
+                    }
                 }
             }
         }

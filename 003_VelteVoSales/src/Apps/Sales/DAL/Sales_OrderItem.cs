@@ -55,9 +55,15 @@ namespace VelteVo.Sales.DAL
                         previousValue.Sales_OrderItems.Remove(this);
                     }
                     this._Sales_Order.Entity = value;
-                    this._OrderId = (value != null) ? value.Id : default(Guid);
                     if (value != null)
+                    {
                         value.Sales_OrderItems.Add(this);
+                        this._OrderId = value.Id;
+                    }
+                    else
+                    {
+                        this._OrderId = default(Guid);
+                    }
                 }
             }
         }

@@ -68,7 +68,14 @@ namespace VelteVo.Sales.DAL
             set
             {
                 this._Sales_Product1.Entity = value;
-                this._ParentId = (value != null) ? value.Id : default(Guid?);
+                if (value != null)
+                {
+                    this._ParentId = value.Id;
+                }
+                else
+                {
+                    this._ParentId = default(Guid?);
+                }
             }
         }
     }

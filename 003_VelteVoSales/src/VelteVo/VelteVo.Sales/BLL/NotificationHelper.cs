@@ -3,6 +3,9 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using VelteVo.Sales.DAL;
+using VelteVo.EwayAPI;
+using VelteVo.Accounts;
+using AccountsDBDataContext = VelteVo.Sales.DAL.AccountsDBDataContext;
 using NLog;
 
 namespace VelteVo.Sales.BLL
