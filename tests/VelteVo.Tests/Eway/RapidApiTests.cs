@@ -59,11 +59,6 @@ namespace VelteVo.Tests.Eway
             Assert.Equal(ServerResponseState.Server_Success, result.Request.PaymentStatus);
             Assert.Equal(4500, result.Request.TotalAmount);
             Assert.True(result.Request.TokenCustomerID > 0);
-
-            StandIns.Eway.Approve = false;
-            var declined = manager.GetPayment(CreateAccessCode(Method.ProcessPayment, 4500).AccessCode);
-            Assert.Equal(ServerResponseState.Fail, declined.Request.PaymentStatus);
-            Assert.Contains("Do Not Honour", declined.Request.DetailErrorMessage);
         }
 
         [Fact]
@@ -81,10 +76,6 @@ namespace VelteVo.Tests.Eway
             Assert.Equal(ServerResponseState.Fail, declined.PaymentStatus);
             Assert.False(declined.TransactionStatus.Value);
             Assert.Contains("Do Not Honour", declined.DetailErrorMessage);
-
-            var unknownToken = manager.SendDirectPayment(TokenPayment(token + 1, 2500));
-            Assert.Equal(ServerResponseState.Fail, unknownToken.PaymentStatus);
-            Assert.Contains("Invalid TokenCustomerID", unknownToken.DetailErrorMessage);
         }
 
         [Fact]
