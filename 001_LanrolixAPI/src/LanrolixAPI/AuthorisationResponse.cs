@@ -43,7 +43,7 @@ namespace VelteVo.EwayAPI
 		public AuthorisationResponse(bool successful, string message, AuthorisationRequest request)
 		{
 			requestData = request;
-			ewayTrxnStatus = !successful;
+			ewayTrxnStatus = successful;
 			ewayTrxnError = message;
 		}
 

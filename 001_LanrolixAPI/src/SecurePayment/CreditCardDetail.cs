@@ -9,6 +9,6 @@ namespace VelteVo.EwayAPI.SecurePayment
         public int? StartMonth { get; set; }
         public int? StartYear { get; set; }
         public int? IssueNumber { get; set; }
-        public int CVN { get; set; }
+        public string CVN { get; set; }
     }
 }

@@ -76,6 +76,26 @@ namespace VelteVo.Tests.Eway
             Assert.Equal(ServerResponseState.Fail, declined.PaymentStatus);
             Assert.False(declined.TransactionStatus.Value);
             Assert.Contains("Do Not Honour", declined.DetailErrorMessage);
+
+            StandIns.Eway.Approve = true;
+            var card = new DirectPaymentMessageInput { Method = Method.ProcessPayment, TransactionType = TransactionType.Purchase };
+            card.Customer.CardDetails = new CardDetail { Name = "Jo Citizen", Number = "4444333322221111", ExpiryMonth = "12", ExpiryYear = "30", CVN = "012" };
+            card.Payment.TotalAmount = 900;
+            card.Payment.CurrencyCode = "AUD";
+            Assert.Equal(ServerResponseState.Success, manager.SendDirectPayment(card).PaymentStatus);
+
+            var renamed = TokenPayment(token, 0, Method.UpdateTokenCustomer);
+            renamed.Customer.Title = "Ms.";
+            renamed.Customer.FirstName = "Zoë";
+            renamed.Customer.LastName = "Müller";
+            renamed.Customer.Country = "AU";
+            Assert.Equal("Zoë", manager.SendDirectPayment(renamed).Customer.FirstName);
+
+            var channel = new WebTransportPaymentProvider();
+            var request = channel.CreateWebRequest(providers.Settings.DirectPaymentTransactionURL);
+            request.Method = "POST";
+            request.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(providers.Settings.KeyAPI + ":" + providers.Settings.Password)));
+            Assert.Contains("\"TotalAmount\": 700", channel.SendWebRequest(request, Utility.SerializeObjectToJSON(TokenPayment(token, 700))));
         }
 
         [Fact]
@@ -88,6 +108,8 @@ namespace VelteVo.Tests.Eway
             var missing = providers.SharedPageProvider.GetCustomer(providers.Settings.URL, token + 1);
             Assert.Equal("V6040", missing.Error);
             Assert.Throws<ArgumentException>(() => providers.SharedPageProvider.GetCustomer(providers.Settings.URL, null));
+            Assert.NotEmpty(providers.SharedPageProvider.GetCustomer("http://localhost:1", token).Error);
+            Assert.NotEmpty(providers.SharedPageProvider.GetPayment("http://localhost:1", "AC1").Error);
         }
 
         [Fact]
@@ -141,6 +163,15 @@ namespace VelteVo.Tests.Eway
             errors.SetServerResponseToMessage();
             Assert.Equal(ServerResponseState.Fail, errors.PaymentStatus);
             Assert.Contains("Invalid Payment TotalAmount", errors.DetailErrorMessage);
+
+            var approved = new CoreMesageResponse { TransactionStatus = true };
+            approved.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Success, approved.PaymentStatus);
+            var lastApproves = new CoreMesageResponse { TransactionStatus = false, Errors = "V6011,A2000" };
+            lastApproves.SetServerResponseToMessage();
+            Assert.Equal(ServerResponseState.Fail, lastApproves.PaymentStatus);
+            var refundErrors = new RefundResponse { Errors = "V6150,A2000" };
+            Assert.Equal(ServerResponseState.Fail, EwayServerResponseMessageHandler.GetServerResponse(refundErrors).PaymentStatus);
         }
 
         [Fact]

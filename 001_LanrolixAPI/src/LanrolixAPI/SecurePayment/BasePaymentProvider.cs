@@ -21,8 +21,8 @@ namespace VelteVo.EwayAPI.SecurePayment
         protected K SendPayment<T, K>(string targetUrl, T page)
         {
             string json = Utility.SerializeObjectToJSON(page);
-            HttpWebRequest request = ConfigurePaymentRequest(targetUrl, json.Length);
-            using (StreamWriter streamWriter = new StreamWriter(request.GetRequestStream(), Encoding.ASCII))
+            HttpWebRequest request = ConfigurePaymentRequest(targetUrl, Encoding.UTF8.GetByteCount(json));
+            using (StreamWriter streamWriter = new StreamWriter(request.GetRequestStream(), new UTF8Encoding(false)))
             {
                 streamWriter.Write(json);
             }

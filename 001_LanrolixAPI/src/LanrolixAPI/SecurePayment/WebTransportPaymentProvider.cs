@@ -1,5 +1,6 @@
 using System.IO;
 using System.Net;
+using System.Text;
 
 namespace VelteVo.EwayAPI.SecurePayment
 {
@@ -19,6 +20,10 @@ namespace VelteVo.EwayAPI.SecurePayment
         public string SendWebRequest(HttpWebRequest httpWebRequest, string jsonData)
         {
             string result = null;
+            using (var sw = new StreamWriter(httpWebRequest.GetRequestStream(), new UTF8Encoding(false)))
+            {
+                sw.Write(jsonData);
+            }
             HttpWebResponse response = httpWebRequest.GetResponse() as HttpWebResponse;
             if (response != null && response.StatusCode == HttpStatusCode.OK)
             {

@@ -39,6 +39,10 @@ namespace VelteVo.EwayAPI.SecurePayment
                     jsonResult = sr.ReadToEnd();
                 }
             }
+            catch (WebException webException) when (webException.Response == null)
+            {
+                response.Error = webException.Message;
+            }
             catch (WebException webException)
             {
                 using (StreamReader sr = new StreamReader(webException.Response.GetResponseStream()))
@@ -74,6 +78,10 @@ namespace VelteVo.EwayAPI.SecurePayment
                 {
                     jsonResult = sr.ReadToEnd();
                 }
+            }
+            catch (WebException webException) when (webException.Response == null)
+            {
+                response.Error = webException.Message;
             }
             catch (WebException webException)
             {
@@ -112,6 +120,10 @@ namespace VelteVo.EwayAPI.SecurePayment
                     jsonResult = sr.ReadToEnd();
                 }
             }
+            catch (WebException webException) when (webException.Response == null)
+            {
+                response.Errors = webException.Message;
+            }
             catch (WebException webException)
             {
                 using (StreamReader sr = new StreamReader(webException.Response.GetResponseStream()))
@@ -147,9 +159,9 @@ namespace VelteVo.EwayAPI.SecurePayment
         {
             string jsonResult = string.Empty;
             string lastResponseHeader = string.Empty;
-            HttpWebRequest webRequest = ConfigurePaymentRequest(captureUrl, json.Length);
+            HttpWebRequest webRequest = ConfigurePaymentRequest(captureUrl, Encoding.UTF8.GetByteCount(json));
 
-            using (StreamWriter sw = new StreamWriter(webRequest.GetRequestStream(), Encoding.ASCII))
+            using (StreamWriter sw = new StreamWriter(webRequest.GetRequestStream(), new UTF8Encoding(false)))
             {
                 sw.Write(json);
             }
@@ -183,8 +195,8 @@ namespace VelteVo.EwayAPI.SecurePayment
             string jsonResult = string.Empty;
             string json = Utility.SerializeObjectToJSON(captureRequest);
 
-            HttpWebRequest webRequest = ConfigurePaymentRequest(captureUrl, json.Length);
-            using (StreamWriter sw = new StreamWriter(webRequest.GetRequestStream(), Encoding.ASCII))
+            HttpWebRequest webRequest = ConfigurePaymentRequest(captureUrl, Encoding.UTF8.GetByteCount(json));
+            using (StreamWriter sw = new StreamWriter(webRequest.GetRequestStream(), new UTF8Encoding(false)))
             {
                 sw.Write(json);
             }
@@ -197,6 +209,10 @@ namespace VelteVo.EwayAPI.SecurePayment
                 {
                     jsonResult = sr.ReadToEnd();
                 }
+            }
+            catch (WebException webException) when (webException.Response == null)
+            {
+                response.Errors = webException.Message;
             }
             catch (WebException webException)
             {

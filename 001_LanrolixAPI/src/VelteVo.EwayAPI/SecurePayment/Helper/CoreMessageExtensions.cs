@@ -21,10 +21,10 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
 
             var detailMessage = string.Empty;
 
+            detailMessage = EwayServerResponseMessageHandler.GetMessageCode(message.ResponseMessage, out serverResponseStatus);
+
             if (message.TransactionStatus.HasValue && message.TransactionStatus.Value)
                 serverResponseStatus = ServerResponseState.Success;
-
-            detailMessage = EwayServerResponseMessageHandler.GetMessageCode(message.ResponseMessage, out serverResponseStatus);
 
             // process reponse code
             if (message.TransactionStatus.HasValue && !message.TransactionStatus.Value)
@@ -54,7 +54,10 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 {
                     foreach (var err in errors)
                     {
-                        detailMessage = detailMessage + NewLine + EwayServerResponseMessageHandler.GetMessageCode(err, out serverResponseStatus);
+                        ServerResponseState errorStatus;
+                        detailMessage = detailMessage + NewLine + EwayServerResponseMessageHandler.GetMessageCode(err, out errorStatus);
+                        if (errorStatus == ServerResponseState.Fail)
+                            serverResponseStatus = errorStatus;
                     }
                 }
             }

@@ -108,7 +108,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             if (message.Payment != null)
             {
                 if (!(message.Customer.TokenCustomerID.HasValue
-                    && message.Customer.TokenCustomerID > 0))
+                    && message.Customer.TokenCustomerID > 0) && message.Customer.CardDetails == null)
                     throw new System.Exception("When creating or updating customer token, TokenCustomerID is required.");
 
                 if (message.Payment.TotalAmount <= 0)

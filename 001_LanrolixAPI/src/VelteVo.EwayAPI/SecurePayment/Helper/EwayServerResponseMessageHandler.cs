@@ -29,9 +29,13 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             }
 
             var errorStatus = ServerResponseState.Fail;
+            bool failed = false;
             foreach (var errorCode in (responseMessage.Errors ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
                 responseMessage.DetailErrorMessage += GetMessageCode(errorCode, out errorStatus);
-            responseMessage.PaymentStatus = errorStatus;
+                failed |= errorStatus == ServerResponseState.Fail;
+            }
+            responseMessage.PaymentStatus = failed ? ServerResponseState.Fail : errorStatus;
             return responseMessage;
         }
 
@@ -194,7 +198,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                     case "52" : return "No Cheque Account";
                     case "53" : return "No Savings Account";
                     case "54" : return "Expired Card";
-                    case "55" : return "Expired Card";
+                    case "55" : return "Incorrect PIN";
                     case "56" : return "No Card Record";
                     case "57" : return "Function Not Permitted To Cardholder";
                     case "58" : return "Function Not Permitted To Terminal";
