@@ -23,7 +23,7 @@ namespace VelteVo.Accounts {
         private static string GetHash(string password) {
             var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             var bytes = System.Text.Encoding.UTF8.GetBytes(password);
-            bytes = md5.ComputeHash(bytes);
+            using (md5) bytes = md5.ComputeHash(bytes);
 
             var sb = new StringBuilder();
             foreach (var b in bytes) {

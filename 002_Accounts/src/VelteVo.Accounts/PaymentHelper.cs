@@ -59,21 +59,13 @@ namespace VelteVo.Accounts
                 log.Error("Required parameters missing, aborting transaction!");
                 return new ProcessPaymentResponse(false, "Some data required to process this payment was missing");
             }
-            var vendorId = customerTokenId.HasValue ? customerTokenId.ToString() : string.Empty;
-            var paymentResponse = ProcessSimplePayment(amount,
-                                                      vendorId, "",
-                                                      0, 0, string.Empty,
-                                                      account.CustomerRef,
-                                                      account.FirstName,
-                                                      account.LastName,
-                                                      account.PrimaryEmail,
-                                                      account.Address1,
-                                                      account.PostalCode,
-                                                      AccountPaymentDescription,
-                                                      ipAddress,
-                                                      account.Country,
-                                                      account.Vendor);
-            paymentResponse.Successful = true;
+            // The token was charged through the Rapid API already: record that charge
+            var paymentResponse = new ProcessPaymentResponse(true, null)
+            {
+                Status = true,
+                ReturnAmount = amount,
+                TransactionNumber = transactionId.HasValue ? transactionId.Value.ToString() : string.Empty
+            };
             log.Debug("Account Payment response: " + paymentResponse.ToPropertiesString());
             var vendor = DataHelper.GetVendor(account.VendorID);
 
@@ -313,7 +305,7 @@ namespace VelteVo.Accounts
                     };
 
                 log.Debug("Processing invoice payment - Invoice # " + invoice.InvoiceNumber + ", Invoice Total: " +
-                          invoice.TotalAmount, "Account Credit: " + credit + " Amount to charge: " + amountToCharge);
+                          invoice.TotalAmount + ", Account Credit: " + credit + " Amount to charge: " + amountToCharge);
                 log.Debug("=================================================");
 
                 var vendor = DataHelper.Vendors.SelectSingle(invoice.VendorID ?? 1);
@@ -367,7 +359,7 @@ namespace VelteVo.Accounts
 
                 if (paymentResponse.Status)
                 {
-                    if (paymentResponse.ReturnAmount == invoice.TotalAmount)
+                    if (paymentResponse.ReturnAmount == amountToCharge)
                     {
                         invoice.Status = InvoiceStatus.Paid;
                         invoice.NextBillingAttempt = null;

@@ -109,7 +109,7 @@ namespace VelteVo.Tests.Accounts
         public void RecurringsReportAnnualisesEachFrequency()
         {
             Func<BillingFrequency, decimal, BillableItem> item = (f, p) => new BillableItem { BillingFrequency = f, Price = p };
-            var report = new RecurringsReport { Items = new List<BillableItem> { item(BillingFrequency.Yearly, 1200), item(BillingFrequency.Monthly, 100), item(BillingFrequency.Monthly, 50), item(BillingFrequency.Weekly, 10), item(BillingFrequency.OnceOnly, 999) } };
+            var report = new RecurringsReport { Items = new List<BillableItem> { item(BillingFrequency.Yearly, 1200), item(BillingFrequency.Monthly, 100), item(BillingFrequency.Monthly, 50), item(BillingFrequency.Weekly, 10), item(BillingFrequency.OnceOnly, 999), new BillableItem { Price = 5 } } };
 
             Assert.Equal(1200, report.Yearlies);
             Assert.Equal(150, report.Monthlies);

@@ -23,7 +23,7 @@ namespace VelteVo.Tests.Accounts
             var account = TestData.NewAccount("Gamma Motors", vendor: vendor);
             var unpaid = TestData.NewInvoice(account, 110, Day);
             var paid = TestData.NewInvoice(account, 55, Day.AddDays(2), InvoiceStatus.Paid);
-            TestData.NewInvoice(account, 22, Day.AddMonths(2));
+            var later = TestData.NewInvoice(account, 22, Day.AddMonths(2));
 
             var inMarch = AccountHelper.GetInvoices(0, 10, vendor.ID, Day.AddDays(-1), Day.AddDays(20), new string[0]);
             Assert.Equal(new[] { paid.ID, unpaid.ID }, inMarch.Items.Select(i => i.ID));
@@ -31,6 +31,9 @@ namespace VelteVo.Tests.Accounts
             Assert.Equal(3, AccountHelper.GetInvoices(0, 10, null, Day.AddYears(-1), Day.AddYears(1), new[] { "Gamma" }).TotalRecords);
             Assert.Equal(paid.ID, AccountHelper.GetInvoices(0, 10, null, Day.AddYears(-1), Day.AddYears(1), new[] { paid.ID.ToString() }).Items.Single().ID);
             Assert.Equal(110, AccountHelper.GetInvoice(unpaid.ID).TotalAmount);
+            using (var db = new AccountsDBDataContext())
+                foreach (var range in new Func<AccountsDBDataContext, long?, DateTime, DateTime, IQueryable<Invoice>>[] { CompiledQueries.GetAllInvoicesRangeDescending, CompiledQueries.GetAllInvoicesRangeAscending, CompiledQueries.GetAllInvoices })
+                    Assert.DoesNotContain(range(db, null, Day.AddDays(-1), Day.AddDays(20)), i => i.ID == later.ID);
         }
 
         [Fact]
@@ -44,6 +47,8 @@ namespace VelteVo.Tests.Accounts
             TestData.NewInvoice(account, 10, DateTime.Today.AddDays(-10));
 
             Assert.Equal(overdue.ID, AccountHelper.GetOverdueInvoices(vendor.ID).Single().ID);
+            Assert.StartsWith("Overdue by", overdue.StatusDescription);
+            Assert.StartsWith("Due in", TestData.NewInvoice(account, 10, DateTime.Today.AddDays(-14)).StatusDescription);
         }
 
         [Fact]
@@ -93,6 +98,8 @@ namespace VelteVo.Tests.Accounts
         public void InvoiceInfoGroupsLinesByBooking()
         {
             var account = TestData.NewAccount("Delta Homes");
+            account.Address1 = "<b>1 Main St</b>";
+            account.Save();
             var booking = TestData.NewBooking(account);
             var item = TestData.NewItem(booking, BillingFrequency.Monthly, 40, Day);
             var invoice = TestData.NewInvoice(account, 44, Day);
@@ -105,6 +112,8 @@ namespace VelteVo.Tests.Accounts
 
             var info = InvoiceInfo.FromInvoice(invoice.ID);
             Assert.Equal("Delta Homes", info.CompanyName);
+            Assert.StartsWith("&lt;b&gt;1 Main St&lt;/b&gt;<br />", info.CompanyAddress);
+            Assert.StartsWith("&lt;b&gt;1 Main St&lt;/b&gt;<br />", account.DisplayAddressHtml);
             Assert.Equal(invoice.InvoiceNumber, info.InvoiceNumber);
             Assert.Equal("$ 44.00", info.NewCharges);
             var line = Assert.Single(info.Items);

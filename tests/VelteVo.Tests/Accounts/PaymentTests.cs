@@ -42,6 +42,11 @@ namespace VelteVo.Tests.Accounts
             Assert.Contains("<ewayTrxnStatus>True</ewayTrxnStatus>", payment.PaymentDetailsXml);
             Assert.Equal(InvoiceStatus.PaidFromCredit, AccountHelper.GetInvoice(invoice.ID).Status);
             Assert.Equal(100, AccountHelper.GetAccount(account.ID).TotalPaid);
+
+            var partlyCredited = TestData.NewInvoice(account, 100, DateTime.Today);
+            TestData.NewPayment(account, 40, DateTime.Today);
+            Assert.True(PaymentHelper.ProcessInvoicePayment(account, partlyCredited, 40, 60, TestData.Card(), "billing").Successful);
+            Assert.Equal(InvoiceStatus.PaidFromCredit, AccountHelper.GetInvoice(partlyCredited.ID).Status);
         }
 
         [Fact]
@@ -67,6 +72,8 @@ namespace VelteVo.Tests.Accounts
             StoreCards(account, TestData.Card("4444333322221112"), TestData.Card());
             account = AccountHelper.GetAccount(account.ID);
             Assert.Equal(TestData.GoodCard, account.AlternateCreditCard().CardNumber);
+            account.SetPrimaryCreditCard();
+            Assert.Equal("4444333322221112", account.PrimaryCreditCard().CardNumber);
             Assert.NotNull(Uniquemail.SingleSignOn.SSOHelper.GetUser(account.MemberID).GetUserSetting("crypto-key"));
             Assert.Contains(PaymentHelper.GetInvoicesToPay(), i => i.AccountID == account.ID);
 
@@ -104,12 +111,14 @@ namespace VelteVo.Tests.Accounts
             message.Payment.TotalAmount = 100;
             var code = providers.SharedPageProvider.SendPayment<SendPaymentReponsiveMessage, SendPaymentResponsiveResponse>(providers.Settings.SharedPaymentGetAccessCodeURL, message);
             long? token = new SecurePaymentManagerService(providers).GetPayment(code.AccessCode).Request.TokenCustomerID;
+            string lastXml = StandIns.Eway.LastXmlRequest;
 
             var response = PaymentHelper.ProcessAccountPayment(25.50m, token, "127.0.0.1", account.MemberID);
             Assert.True(response.Successful);
             var payment = AccountHelper.GetAccount(account.ID).Payments.Single();
             Assert.Equal(25.50m, payment.PaymentAmount);
             Assert.Equal(2550, StandIns.Eway.Transactions[payment.PaymentReference].Amount);
+            Assert.Same(lastXml, StandIns.Eway.LastXmlRequest);
 
             StandIns.Eway.Approve = false;
             var declined = Assert.Throws<ApplicationException>(() => PaymentHelper.ProcessAccountPayment(10, token, "127.0.0.1", account.MemberID));
@@ -192,6 +201,7 @@ namespace VelteVo.Tests.Accounts
             Assert.Equal(0, owing.TotalPaid);
             Assert.Equal(80, AccountHelper.GetStatement(account.ID, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1)).Balance);
             Assert.Null(AccountHelper.RefundPayment(account.ID, refund.ID, "operator", PaymentMethod.Cheque, "cheque"));
+            Assert.Null(AccountHelper.RefundPayment(account.ID, cheque.ID, "operator", PaymentMethod.Cheque, "cheque"));
 
             var cash = PaymentHelper.InsertPayment(account.ID, account.VendorID, "AUD", 100, PaymentStatus.Pending, PaymentMethod.Cash, DateTime.Today, "Cash", "Counter", "R1", null, false);
             Assert.Equal(InvoiceStatus.PaidFromCredit, AccountHelper.GetInvoice(invoice.ID).Status);

@@ -198,7 +198,6 @@ namespace VelteVo.Accounts
                 else
                 {
                     this.PaymentMethod = "Credit Card";
-                    this.PaymentMethodData = "Credit Card";
                     this.PaymentMethodVersion = 1;
                 }
             }
@@ -235,7 +234,7 @@ namespace VelteVo.Accounts
             return this.Invoices.Where(u => u.IsCreditNote == false && (u.DueDate < DateTime.Today.AddDays(1) && u.Status != InvoiceStatus.Paid && u.Status != InvoiceStatus.PaidFromCredit && u.Status != InvoiceStatus.PaidFromPaymentAndCredit)).ToList();
         }
 
-        public string DisplayAddressHtml { get { return string.Format("{0}{1}{2}, {3}. {4}. {5}", Address1 + "<br />", string.IsNullOrEmpty(Address2) ? null : Address2 + "<br />", CityTown, StateProvince, Country, PostalCode); } }
+        public string DisplayAddressHtml { get { return string.Format("{0}{1}{2}, {3}. {4}. {5}", Address1.HtmlEncode() + "<br />", string.IsNullOrEmpty(Address2) ? null : Address2.HtmlEncode() + "<br />", CityTown.HtmlEncode(), StateProvince.HtmlEncode(), Country.HtmlEncode(), PostalCode.HtmlEncode()); } }
 
         public string DisplayName
         {

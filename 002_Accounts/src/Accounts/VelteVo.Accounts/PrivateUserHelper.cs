@@ -410,9 +410,9 @@ namespace VelteVo.Accounts
                 log.Debug("Returning a list of " + payments.Count + " payments for account code: " + easyListUserCode);
                 return payments;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                log.Error("Error getting payments for user code: " + easyListUserCode);
+                log.Error("Error getting payments for user code: " + easyListUserCode + ": " + ex);
                 return null;
             }
         }
@@ -433,9 +433,9 @@ namespace VelteVo.Accounts
                 log.Debug("Returning a list of " + payments.Count + " payments for account id: " + memberID);
                 return payments;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                log.Error("Error getting payments for user account id: " + memberID);
+                log.Error("Error getting payments for user account id: " + memberID + ": " + ex);
                 return null;
             }
         }

@@ -66,7 +66,7 @@ namespace VelteVo.Accounts
                 return "Invalid Credit Card - Please update your account preferences";
 
             // In case of amex cards which has 15 digits
-            string description = string.Format("{0} xxxx-xxxx-xxxx-{1} Expires {2}/{3}", cc.CardType, cc.CardNumber.Substring(12), cc.ExpiryMonth.ToString("00"), cc.ExpiryYear.ToString("00"));
+            string description = string.Format("{0} xxxx-xxxx-xxxx-{1} Expires {2}/{3}", cc.CardType, cc.CardNumber.Substring(cc.CardNumber.Length - 4), cc.ExpiryMonth.ToString("00"), cc.ExpiryYear.ToString("00"));
 
             log.Debug("Formatted CC: " + description);
 

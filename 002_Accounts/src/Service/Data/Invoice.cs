@@ -225,7 +225,7 @@ namespace VelteVo.Accounts.Data
             if (invoice == null)
                 return null;
 
-            string strAddress = string.Format("{0}<br />{1} {2} {3}", invoice.Account.Address1 + (string.IsNullOrEmpty(invoice.Account.Address2) ? null : "<br/>" + invoice.Account.Address2), invoice.Account.CityTown, invoice.Account.StateProvince, invoice.Account.PostalCode);
+            string strAddress = string.Format("{0}<br />{1} {2} {3}", invoice.Account.Address1.HtmlEncode() + (string.IsNullOrEmpty(invoice.Account.Address2) ? null : "<br/>" + invoice.Account.Address2.HtmlEncode()), invoice.Account.CityTown.HtmlEncode(), invoice.Account.StateProvince.HtmlEncode(), invoice.Account.PostalCode.HtmlEncode());
             string userType = invoice.Account.GetUserType();
             string paymentMethod = userType == "Business" ? (string.IsNullOrEmpty(invoice.Account.PaymentMethod)) ? "Bpay" : "Credit Card" : "Credit Card";
             string companyname = !string.IsNullOrEmpty(invoice.Account.CompanyName) ? invoice.Account.CompanyName : !string.IsNullOrEmpty(invoice.Account.FirstName) ? invoice.Account.FirstName + " " + invoice.Account.LastName : invoice.Account.MemberID;

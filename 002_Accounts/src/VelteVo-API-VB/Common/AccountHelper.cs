@@ -844,10 +844,10 @@ namespace VelteVo.Accounts
 				return null;
 			}
 
-			// Check its not a refund
-			if (payment.IsRefund)
+			// Check its not a refund, nor refunded already
+			if (payment.IsRefund || payment.PaymentStatus == PaymentStatus.Refunded)
 			{
-				log.Error("The specified payment is a refund, cannot refund a refund! aborting");
+				log.Error("The specified payment is a refund or has already been refunded, cannot refund it again! aborting");
 				log.Debug("===========================================================");
 				return null;
 			}
@@ -1021,7 +1021,7 @@ namespace VelteVo.Accounts
 				item.CancelledReason = reason;
 				item.BillingEndDate = lastBillingDate;
 				item.IsCancelled = true;
-				item.Notes = "Cancelled by " + userName + " on " + DateTime.Now;
+				item.Notes += "Cancelled by " + userName + " on " + DateTime.Now;
 				item.AddLogItem(userName, "Cancelled", reason);
 				item = item.Save();
 

@@ -168,7 +168,7 @@ namespace VelteVo.Accounts
                             return "Paid by credit and payment";
                         default:
                         {
-                            if (this.DueDate < DateTime.Now) {
+                            if (this.DueDate < DateTime.Today) {
                                 return string.Format("Overdue by {0}", FormatHelper.GetTimespanDescription(this.DueDate.GetEndOfDay(), DateTime.Now));
                             }
                             else

@@ -66,7 +66,7 @@ namespace VelteVo.Accounts
 		#region Non persistable properties...
 
 		public BillingFrequency BillingFrequency {
-			get { return (BillingFrequency)BillingFrequencyID.Value; }
+			get { return (BillingFrequency)(BillingFrequencyID ?? -1); }
 			set { BillingFrequencyID = (int)value; }
 		}
 

@@ -51,19 +51,19 @@ namespace VelteVo.Accounts
 
         public static readonly Func<AccountsDBDataContext, long?, DateTime, DateTime, IOrderedQueryable<Invoice>> GetAllInvoicesRangeDescending = CompiledQuery.Compile<AccountsDBDataContext, long?, DateTime, DateTime, IOrderedQueryable<Invoice>>((AccountsDBDataContext db, long? vendorID, DateTime startDate, DateTime endDate) =>
             from d in db.Invoices
-            where vendorID == null || (d.VendorID == vendorID && d.IssueDate >= startDate && d.IssueDate <= endDate)
+            where (vendorID == null || d.VendorID == vendorID) && d.IssueDate >= startDate && d.IssueDate <= endDate
             orderby d.IssueDate descending
             select d);
 
         public static readonly Func<AccountsDBDataContext, long?, DateTime, DateTime, IOrderedQueryable<Invoice>> GetAllInvoicesRangeAscending = CompiledQuery.Compile<AccountsDBDataContext, long?, DateTime, DateTime, IOrderedQueryable<Invoice>>((AccountsDBDataContext db, long? vendorID, DateTime startDate, DateTime endDate) =>
             from d in db.Invoices
-            where vendorID == null || (d.VendorID == vendorID && d.IssueDate >= startDate && d.IssueDate <= endDate)
+            where (vendorID == null || d.VendorID == vendorID) && d.IssueDate >= startDate && d.IssueDate <= endDate
             orderby d.IssueDate ascending
             select d);
 
         public static readonly Func<AccountsDBDataContext, long?, DateTime, DateTime, IQueryable<Invoice>> GetAllInvoices = CompiledQuery.Compile<AccountsDBDataContext, long?, DateTime, DateTime, IQueryable<Invoice>>((AccountsDBDataContext db, long? vendorID, DateTime startDate, DateTime endDate) =>
             from d in db.Invoices
-            where vendorID == null || (d.VendorID == vendorID && d.IssueDate >= startDate && d.IssueDate <= endDate)
+            where (vendorID == null || d.VendorID == vendorID) && d.IssueDate >= startDate && d.IssueDate <= endDate
             select d);
     }
     #endregion
