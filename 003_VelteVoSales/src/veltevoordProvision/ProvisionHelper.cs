@@ -29,7 +29,6 @@ namespace VelteVo.Sales.BLL
         private const string ErrorCreatingSsoUserExceptionMessage = "Error creating sso user account.";
         private const string BusinessUserTypeConst = "Business";
         private const string SystemAccountConst = "System";
-        private const string DefaultLoginPasswordConst = "default";
         private const string UserActivationStateConst = "NotActivated";
         private const string DefaultGroups = "Manager";
         private const string ELUserAccountCreationExceptionMessage = "Error creating EL user account.";
@@ -235,7 +234,7 @@ namespace VelteVo.Sales.BLL
                 LastEditedBy = userName,
                 LastEditedTime = DateTime.Now,
                 PasswordHashType = 4,
-                LoginPassword = DefaultLoginPasswordConst,
+                LoginPassword = PasswordHelper.GeneratePassword(16),
                 PostalCode = salesOrder.PostCode,
                 State = salesOrder.StateOrTerritory,
                 UserActivationState = UserActivationStateConst,

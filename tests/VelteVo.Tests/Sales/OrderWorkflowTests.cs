@@ -152,6 +152,7 @@ namespace VelteVo.Tests.Sales
             {
                 string code = AccessCodeFor(context, order.Id);
                 Assert.Contains("Do Not Honour", Assert.Throws<ApplicationException>(() => Sales_OrderHelper.AcceptOrder(context, order.Id, code, "Sam Buyer")).Message);
+                Assert.Contains("Invalid EWAY_ACCESSCODE", Assert.Throws<ApplicationException>(() => Sales_OrderHelper.AcceptOrder(context, order.Id, "AC0", "Sam Buyer")).Message);
             }
             using (var context = new AccountsDBDataContext())
                 Assert.Equal("Awaiting Acceptance", context.Sales_Orders.Single(o => o.Id == order.Id).OrderStatus);
@@ -241,6 +242,7 @@ namespace VelteVo.Tests.Sales
             Assert.NotNull(repository.Single<EasyList.Data.DAL.Repository.Entity.ListingCatalog>(c => c.UserCode == user.UserCode));
             Assert.NotNull(repository.Single<EasyList.Data.DAL.Repository.Entity.FeedOutDistSettings>(f => f.UserCode == user.UserCode));
             Assert.NotNull(repository.Single<EasyList.Data.DAL.Repository.Entity.UserLookups>(l => l._UserID == user._id));
+            Assert.NotEqual("default", user.PasswordMD5);
 
             using (var context = new AccountsDBDataContext())
             {

@@ -121,6 +121,9 @@ namespace VelteVo.Tests.Sales
                 var stored = context.Sales_Products.Single(p => p.Id == child.Id);
                 stored.ParentId = stored.Id;
                 Assert.Equal("Not allowed to select own self as parent.", Assert.Throws<ApplicationException>(() => Sales_ProductHelper.Save(context, stored, "editor")).Message);
+                var underItsChild = context.Sales_Products.Single(p => p.Id == parent.Id);
+                underItsChild.ParentId = child.Id;
+                Assert.Equal("Not allowed to select own self as parent.", Assert.Throws<ApplicationException>(() => Sales_ProductHelper.Save(context, underItsChild, "editor")).Message);
                 Func<Sales_Product, string> refusal = p => Assert.Throws<ApplicationException>(() => Sales_ProductHelper.Save(context, p, "admin")).Message;
                 Assert.Equal("Product Code minimum length is 3.", refusal(new Sales_Product { Code = "AB", Description = "Valid" }));
                 Assert.Equal("Product Description minimum length is 3.", refusal(new Sales_Product { Code = "ABC", Description = "V" }));

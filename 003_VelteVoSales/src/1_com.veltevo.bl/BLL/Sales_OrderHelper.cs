@@ -299,8 +299,10 @@ namespace VelteVo.Sales.BLL
             {
                 AcceptanceHelper.SendAcceptance(context, salesOrderId, userName);
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                log.Error(string.Format("{0}: Error sending the acceptance request of sales order with Id {1}: ", typeof(Sales_OrderHelper).FullName, salesOrderId.ToString()) + ex);
+            }
         }
 
         private static void CreateUserAccountAndProvisioning(AccountsDBDataContext context, Guid salesOrderId, string userName, Sales_Order salesOrder)
@@ -458,6 +460,7 @@ namespace VelteVo.Sales.BLL
                     }
                     catch (Exception pre_Ex)
                     {
+                        log.Error(string.Format("{0}: Error capturing the pre-authorised payment of sales order with Id {1}: ", typeof(Sales_OrderHelper).FullName, salesOrderId.ToString()) + pre_Ex);
                         salesOrder.PaymentStatus = PaymentStatus.Awaiting_Other_Payment.GetDescription();
                         Sales_OrderHistoryHelper.AddNew(salesOrderId, salesOrder.OrderStatus, "Pre-Auth Payment Failed", "Sales Order Acceptance Page");
                         salesOrder.OrderStatus = OrderStatus.Accepted.GetDescription();

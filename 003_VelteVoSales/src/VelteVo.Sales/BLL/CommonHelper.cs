@@ -31,11 +31,11 @@ namespace VelteVo.Sales.BLL
         {
             if (price == (int)price)
             {
-                return price.ToString("###,###,###");
+                return price.ToString("###,###,##0");
             }
             else
             {
-                return price.ToString("###,###,###.00");
+                return price.ToString("###,###,##0.00");
             }
         }
 

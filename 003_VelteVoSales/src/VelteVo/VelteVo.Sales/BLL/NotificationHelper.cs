@@ -25,7 +25,7 @@ namespace VelteVo.Sales.BLL
 
                 if (order == null)
                 {
-                    throw new ApplicationException("Sales Order: {0} not found.");
+                    throw new ApplicationException(string.Format("Sales Order: {0} not found.", salesOrderId));
                 }
                 
                 string priceType = PriceType.Yearly.ToString();

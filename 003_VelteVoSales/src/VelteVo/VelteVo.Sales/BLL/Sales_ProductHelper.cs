@@ -67,7 +67,12 @@ namespace VelteVo.Sales.BLL
                 if (!isNew)
                 {
                     Guid productId = product.Id;
-                    if (productId == product.ParentId)
+                    Guid? parentId = product.ParentId;
+                    while (parentId != null && parentId != productId)
+                    {
+                        parentId = context.Sales_Products.Where(p => p.Id == parentId).Select(p => p.ParentId).FirstOrDefault();
+                    }
+                    if (productId == parentId)
                     {
                         throw new ApplicationException("Not allowed to select own self as parent.");
                     }

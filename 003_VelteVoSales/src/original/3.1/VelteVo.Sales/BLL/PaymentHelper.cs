@@ -451,7 +451,7 @@ namespace VelteVo.Sales.BLL
                     "{0} {1}xxxxxx{2} Expires {3}/{4}",
                     cc.CardType,
                     cc.CardNumber.Substring(0, 6),
-                    cc.CardNumber.Substring(12),
+                    cc.CardNumber.Substring(cc.CardNumber.Length - 4),
                     cc.ExpiryMonth.ToString("00"),
                     cc.ExpiryYear.ToString("00"));
 
@@ -489,6 +489,8 @@ namespace VelteVo.Sales.BLL
                     var eWayProvider = new VelteVo.EwayAPI.SecurePayment.SecurePaymentManagerService(VelteVo.EwayAPI.SecurePayment.PaymentFactory.SetupProviders());
 
                     var paymentResponsiveResponse = eWayProvider.GetPayment(accessCode);
+                    if (paymentResponsiveResponse.Request == null)
+                        throw new ApplicationException(paymentResponsiveResponse.Error);
 
                     if (paymentResponsiveResponse.Request.PaymentStatus == VelteVo.EwayAPI.SecurePayment.ResponsivePage.ServerResponseState.Server_Success)
                     {
@@ -547,6 +549,10 @@ namespace VelteVo.Sales.BLL
                         account.CustomerTokenId = paymentResponsiveResponse.Request.TokenCustomerID;
 
                         account.Save();
+                    }
+                    else
+                    {
+                        throw new ApplicationException(paymentResponsiveResponse.Request.DetailErrorMessage);
                     }
                 }
 
