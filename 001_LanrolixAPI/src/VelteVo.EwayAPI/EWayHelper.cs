@@ -180,7 +180,7 @@ namespace VelteVo.EwayAPI
 			request.EwayCustomerID = this.customerID;
 			request.TotalAmount = transactionAmount;
 			request.AuthTxrnNumber = preAuthTransactionNumber;
-			return this.ProcessAuthorisationComplete(ProcessingUri.AuhthorisationCompletion, request);
+			return this.ProcessAuthorisationComplete(ProcessingUri.AuthorisationCompletion, request);
 		}
 
 		/// <summary>
@@ -337,7 +337,6 @@ namespace VelteVo.EwayAPI
 					
 					// In case of HTTP 500 Internal Server Error still read the content (it contains error description)
 					webResponse = (HttpWebResponse)wex.Response;
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string message = responseStream.ReadToEnd();
 					responseStream.Close();
@@ -351,7 +350,6 @@ namespace VelteVo.EwayAPI
 
 				if(webResponse.StatusCode == HttpStatusCode.OK) 
 				{
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string responseData = responseStream.ReadToEnd();
 					responseStream.Close();
@@ -415,7 +413,6 @@ namespace VelteVo.EwayAPI
 					
 					// In case of HTTP 500 Internal Server Error still read the content (it contains error description)
 					webResponse = (HttpWebResponse)wex.Response;
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string message = responseStream.ReadToEnd();
 					responseStream.Close();
@@ -429,7 +426,6 @@ namespace VelteVo.EwayAPI
 
 				if(webResponse.StatusCode == HttpStatusCode.OK) 
 				{
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string responseData = responseStream.ReadToEnd();
 					responseStream.Close();
@@ -493,7 +489,6 @@ namespace VelteVo.EwayAPI
 					
 					// In case of HTTP 500 Internal Server Error still read the content (it contains error description)
 					webResponse = (HttpWebResponse)wex.Response;
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string message = responseStream.ReadToEnd();
 					responseStream.Close();
@@ -507,7 +502,6 @@ namespace VelteVo.EwayAPI
 
 				if(webResponse.StatusCode == HttpStatusCode.OK) 
 				{
-					responseStream = null;
 					responseStream = new StreamReader(webResponse.GetResponseStream(), Encoding.ASCII);
 					string responseData = responseStream.ReadToEnd();
 					responseStream.Close();

@@ -15,7 +15,7 @@ namespace VelteVo.EwayAPI
 		public static readonly string LiveGatewayWithCVN = BaseUri + "/gateway_cvn/xmlpayment.asp";
 		public static readonly string LiveGatewayWithBeagleAndCVN = BaseUri + "/gateway_beagle/xmlbeagle.asp";
 		public static readonly string AuthorisationRequestWithCVN = BaseUri + "/gateway_cvn/xmlauth.asp";
-		public static readonly string AuhthorisationCompletion = BaseUri + "/gateway/xmlauthcomplete.asp";
+		public static readonly string AuthorisationCompletion = BaseUri + "/gateway/xmlauthcomplete.asp";
 		public static readonly string AuthorisationVoid = BaseUri + "/gateway/xmlauthvoid.asp";
 	}
 }

@@ -30,10 +30,7 @@ namespace VelteVo.EwayAPI.SecurePayment
             {
                 using (StreamReader streamReader = new StreamReader(request.GetResponse().GetResponseStream()))
                 {
-                    K p = Utility.DeserializeJSONResonse<K>(streamReader.ReadToEnd());
-
-
-                    return p;
+                    return Utility.DeserializeJSONResponse<K>(streamReader.ReadToEnd());
                 }
             }
             catch (WebException ex)

@@ -31,7 +31,7 @@ namespace VelteVo.EwayAPI.SecurePayment
             string targetUrlForPaymentInfo = string.Format("{0}/{1}", paymentUrl, accessCode);
 
             string jsonResult = string.Empty;
-            HttpWebRequest webRequest = ConfigureGetPaymentInfoHandler(targetUrlForPaymentInfo);
+            HttpWebRequest webRequest = ConfigureGetRequest(targetUrlForPaymentInfo);
             try
             {
                 using (StreamReader sr = new StreamReader(webRequest.GetResponse().GetResponseStream()))
@@ -53,9 +53,7 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             if (!string.IsNullOrEmpty(jsonResult))
             {
-                GetAccessCodeResultResponse deserializedResult = Utility.DeserializeJSONResonse<GetAccessCodeResultResponse>(jsonResult);
-
-                response.Request = deserializedResult;
+                response.Request = Utility.DeserializeJSONResponse<GetAccessCodeResultResponse>(jsonResult);
             }
 
             return response;
@@ -68,10 +66,10 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             GetCustomerResponse response = new GetCustomerResponse();
 
-            string targetUrlForPaymentInfo = string.Format("{0}/Customer/{1}", viewCustomerUrl, customerToken.HasValue ? customerToken.Value : default(Int64));
+            string targetUrlForCustomer = string.Format("{0}/Customer/{1}", viewCustomerUrl, customerToken.Value);
 
             string jsonResult = string.Empty;
-            HttpWebRequest webRequest = ConfigureGetPaymentInfoHandler(targetUrlForPaymentInfo);
+            HttpWebRequest webRequest = ConfigureGetRequest(targetUrlForCustomer);
             try
             {
                 using (StreamReader sr = new StreamReader(webRequest.GetResponse().GetResponseStream()))
@@ -93,7 +91,7 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             if (!string.IsNullOrEmpty(jsonResult))
             {
-                response = Utility.DeserializeJSONResonse<GetCustomerResponse>(jsonResult);
+                response = Utility.DeserializeJSONResponse<GetCustomerResponse>(jsonResult);
             }
 
             return response;
@@ -134,9 +132,7 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             if (!string.IsNullOrEmpty(jsonResult))
             {
-                CancellationResponse deserializedResult = Utility.DeserializeJSONResonse<CancellationResponse>(jsonResult);
-
-                response = deserializedResult;
+                response = Utility.DeserializeJSONResponse<CancellationResponse>(jsonResult);
             }
 
             return response;
@@ -155,11 +151,10 @@ namespace VelteVo.EwayAPI.SecurePayment
             return refundResponse;
         }
 
-        public T SendPostContent<T>(string captureUrl, string json)
+        public T SendPostContent<T>(string targetUrl, string json)
         {
             string jsonResult = string.Empty;
-            string lastResponseHeader = string.Empty;
-            HttpWebRequest webRequest = ConfigurePaymentRequest(captureUrl, Encoding.UTF8.GetByteCount(json));
+            HttpWebRequest webRequest = ConfigurePaymentRequest(targetUrl, Encoding.UTF8.GetByteCount(json));
 
             using (StreamWriter sw = new StreamWriter(webRequest.GetRequestStream(), new UTF8Encoding(false)))
             {
@@ -182,9 +177,7 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             if (!string.IsNullOrEmpty(jsonResult))
             {
-                T deserializedResult = Utility.DeserializeJSONResonse<T>(jsonResult);
-
-                response = deserializedResult;
+                response = Utility.DeserializeJSONResponse<T>(jsonResult);
             }
 
             return response;
@@ -224,20 +217,18 @@ namespace VelteVo.EwayAPI.SecurePayment
 
             if (!string.IsNullOrEmpty(jsonResult))
             {
-                CaptureResponse deserializedResult = Utility.DeserializeJSONResonse<CaptureResponse>(jsonResult);
-
-                response = deserializedResult;
+                response = Utility.DeserializeJSONResponse<CaptureResponse>(jsonResult);
             }
 
             return response;
         }
 
-        private HttpWebRequest ConfigureGetPaymentInfoHandler(string targetUrl)
+        private HttpWebRequest ConfigureGetRequest(string targetUrl)
         {
-            return ConfigureGetPaymentInfoHandler(targetUrl, -1);
+            return ConfigureGetRequest(targetUrl, -1);
         }
 
-        private HttpWebRequest ConfigureGetPaymentInfoHandler(string targetUrl, int jsonLength)
+        private HttpWebRequest ConfigureGetRequest(string targetUrl, int jsonLength)
         {
             HttpWebRequest webRequest = _securePayment.CreateWebRequest(targetUrl);
             webRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(_keyAPI + ":" + _password)));

@@ -71,7 +71,7 @@ namespace VelteVo.EwayAPI.SecurePayment
             return JsonConvert.SerializeObject(value, Settings);
         }
 
-        public static T DeserializeJSONResonse<T>(string json)
+        public static T DeserializeJSONResponse<T>(string json)
         {
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }

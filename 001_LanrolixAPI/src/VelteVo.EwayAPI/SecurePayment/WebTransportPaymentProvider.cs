@@ -8,13 +8,7 @@ namespace VelteVo.EwayAPI.SecurePayment
     {
         public HttpWebRequest CreateWebRequest(string targetUrl)
         {
-            HttpWebRequest client = WebRequest.Create(targetUrl) as HttpWebRequest;
-            if (client != null)
-            {
-                return client;
-            }
-
-            return null;
+            return WebRequest.Create(targetUrl) as HttpWebRequest;
         }
 
         public string SendWebRequest(HttpWebRequest httpWebRequest, string jsonData)

@@ -19,9 +19,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
         {
             var serverResponseStatus = ServerResponseState.Fail;
 
-            var detailMessage = string.Empty;
-
-            detailMessage = EwayServerResponseMessageHandler.GetMessageCode(message.ResponseMessage, out serverResponseStatus);
+            var detailMessage = EwayServerResponseMessageHandler.GetMessageCode(message.ResponseMessage, out serverResponseStatus);
 
             if (message.TransactionStatus.HasValue && message.TransactionStatus.Value)
                 serverResponseStatus = ServerResponseState.Success;

@@ -8,7 +8,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
     {
         private const string messageNullMessageConst = "Message to be validated is null";
 
-        private static IList<string> _supportedCurrenyCodeList = new List<string> { "AUD", "USD" };
+        private static IList<string> _supportedCurrencyCodeList = new List<string> { "AUD", "USD" };
         private static IList<string> _supportedCustomerCountryCodeList = new List<string> { "AU", "US" };
 
         public static void ValidateMessage(DirectPaymentMessageInput message)
@@ -95,7 +95,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 if (message.Payment.TotalAmount <= 0)
                     throw new System.Exception("Total Payment must be greater than zero.");
 
-                if (!_supportedCurrenyCodeList.Contains(message.Payment.CurrencyCode))
+                if (!_supportedCurrencyCodeList.Contains(message.Payment.CurrencyCode))
                 {
                     throw new System.Exception("Invalid currency code provided.");
                 }
@@ -114,7 +114,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 if (message.Payment.TotalAmount <= 0)
                     throw new System.Exception("Total Payment must be greater than zero.");
 
-                if (!_supportedCurrenyCodeList.Contains(message.Payment.CurrencyCode))
+                if (!_supportedCurrencyCodeList.Contains(message.Payment.CurrencyCode))
                 {
                     throw new System.Exception("Invalid currency code provided.");
                 }

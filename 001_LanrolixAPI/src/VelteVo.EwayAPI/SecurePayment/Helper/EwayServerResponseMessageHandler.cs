@@ -6,7 +6,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
 {
     public class EwayServerResponseMessageHandler
     {
-        private const string PaymementResponseMessageOk = "00";
+        private const string PaymentResponseMessageOk = "00";
         #region Main Public Method
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 paymentResponseMessage.PaymentStatus = serverStatus;
 
 
-                if (responseMessageCode.Equals(PaymementResponseMessageOk))
+                if (responseMessageCode.Equals(PaymentResponseMessageOk))
                 {
                     // Get Response Message
                     paymentResponseMessage.DetailErrorMessage += GetMessageCode(paymentResponseMessage.ResponseMessage, out serverStatus);
@@ -88,7 +88,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
         /// </summary>
         /// <param name="paymentResponseMessage"></param>
         /// <returns></returns>
-        private static CoreMesageResponse GetReponseMessage(CoreMesageResponse paymentResponseMessage)
+        private static CoreMesageResponse GetResponseMessage(CoreMesageResponse paymentResponseMessage)
         {
             ServerResponseState serverStatus = ServerResponseState.Fail;
             if (!string.IsNullOrEmpty(paymentResponseMessage.ResponseMessage))
@@ -111,13 +111,13 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             if (paymentResponseMessage != null && paymentResponseMessage.Errors != null && paymentResponseMessage.Errors.Count() > 0)
             {
                 paymentResponseMessage.PaymentStatus = ServerResponseState.Fail;
-                var listOfVAlidationCodes = paymentResponseMessage.Errors.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (var validationCode in listOfVAlidationCodes)
+                var listOfValidationCodes = paymentResponseMessage.Errors.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (var validationCode in listOfValidationCodes)
                 {
                     var codeError = GetMessageCode(validationCode, out serverResponseStatus);
                 }
 
-                paymentResponseMessage.DetailErrorMessage += listOfVAlidationCodes;
+                paymentResponseMessage.DetailErrorMessage += listOfValidationCodes;
             }
             else
             {
@@ -138,7 +138,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             switch (message)
                 {
                     case "CX" : return "Customer Cancelled Transaction";
-                    case PaymementResponseMessageOk :
+                    case PaymentResponseMessageOk :
                         {
                             Status = ServerResponseState.Success;
                             return "Transaction Approved";

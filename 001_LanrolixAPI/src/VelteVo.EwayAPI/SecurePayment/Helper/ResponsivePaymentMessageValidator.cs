@@ -45,7 +45,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
             }
         }
 
-        private static void SendPaymentResponsiveMessageValidaton(SendPaymentReponsiveMessage message)
+        private static void SendPaymentResponsiveMessageValidation(SendPaymentReponsiveMessage message)
         {
             if (string.IsNullOrEmpty(message.CancelUrl))
                 throw new ApplicationException(CancellationUrlMissingMessage);
@@ -53,7 +53,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 throw new ApplicationException(RedirectUrlMissingMessage);
         }
 
-        private static IList<string> _supportedCurrenyCodeList = new List<String>()
+        private static IList<string> _supportedCurrencyCodeList = new List<String>()
         {
             "AUD", "USD"
         };
@@ -93,7 +93,7 @@ namespace VelteVo.EwayAPI.SecurePayment.Helper
                 if (!(message.Payment.TotalAmount > 0))
                     throw new ApplicationException(TotalPaymentMoreThanZeroMessage);
 
-                if (!(_supportedCurrenyCodeList.Contains(message.Payment.CurrencyCode)))
+                if (!(_supportedCurrencyCodeList.Contains(message.Payment.CurrencyCode)))
                     throw new ApplicationException(InvalidCurrencyCodeProvidedMessage);
             }
         }
