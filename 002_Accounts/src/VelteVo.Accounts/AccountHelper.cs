@@ -217,7 +217,7 @@ namespace VelteVo.Accounts
 			var db = GetDbContext();
 
 			// Start the query on the payments table
-			var query = from d in db.Payments where d.IsRefund == false && (vendorID == null || d.VendorID == vendorID) && (d.PaymentStatusID == 10 || d.PaymentStatusID == 0) orderby d.PaymentDate descending select d;
+			var query = from d in db.Payments where d.IsRefund == false && (vendorID == null || d.VendorID == vendorID) && (d.PaymentStatusID == (int)PaymentStatus.Incomplete || d.PaymentStatusID == (int)PaymentStatus.Pending) orderby d.PaymentDate descending select d;
 
 			// Return the filtered list
 			response.TotalRecords = query.Count();
@@ -473,7 +473,7 @@ namespace VelteVo.Accounts
 			var account = GetAccount(id);
 
 			// Get all the payments for the account, as well as the invoices that haven't been paid in full
-			var payments = db.Payments.Where(p => p.AccountID == id && p.IsRefund == false && (p.PaymentStatusID == 100 || p.PaymentStatusID == 0 || p.PaymentStatusID == 400)).ToList();
+			var payments = db.Payments.Where(p => p.AccountID == id && p.IsRefund == false && (p.PaymentStatusID == (int)PaymentStatus.Complete || p.PaymentStatusID == (int)PaymentStatus.Pending || p.PaymentStatusID == (int)PaymentStatus.Refunded)).ToList();
 			var orphanrefunds = db.Payments.Where(r => r.AccountID == id && r.IsRefund == true && r.RefundedPaymentID == null).ToList(); // refunds that don't have a payment, store it as a credit for the account
 			var invoices = db.Invoices.Where(i => i.AccountID == id && i.TotalAmount < 0).Select(i => i.TotalAmount).ToList(); // We need all the invoices that are credit notes for the account as well to consider when assigning payments
 			var totalCredits = invoices.Count == 0 ? 0 : -invoices.Sum();
@@ -799,7 +799,7 @@ namespace VelteVo.Accounts
 			var invoices =
 				db.Invoices.Where(
 					i =>
-					i.InvoiceStatusID == 20 && i.IsCreditNote == false &&
+					i.InvoiceStatusID == (int)InvoiceStatus.Unpaid && i.IsCreditNote == false &&
 					i.DueDate < DateTime.Today && (vendorID == null || i.VendorID == vendorID))
 					.OrderBy(i => i.Account.CompanyName)
 					.ThenBy(i => i.DueDate).ToList();
@@ -1061,11 +1061,11 @@ namespace VelteVo.Accounts
 		/// <param name="method">The payment method</param>
 		/// <param name="paymentDate">The date the payment was made</param>
 		/// <param name="paymentMethodDescription">A description for the payment method used</param>
-		/// <param name="paymentRefernce">A payment reference number</param>
+		/// <param name="paymentReference">A payment reference number</param>
 		/// <param name="status">The status of the payment</param>
 		/// <param name="userName">the userName of the operator entering this insert</param>
 		/// <returns>The new payment</returns>
-		public static Payment InsertManualPayment(long accountID, decimal amount, PaymentMethod method, DateTime paymentDate, string paymentMethodDescription, string paymentRefernce, PaymentStatus status, string userName)
+		public static Payment InsertManualPayment(long accountID, decimal amount, PaymentMethod method, DateTime paymentDate, string paymentMethodDescription, string paymentReference, PaymentStatus status, string userName)
 		{
 			log.Info("=======================================================");
 			log.Info("Inserting a manual payment for account " + accountID);
@@ -1073,7 +1073,7 @@ namespace VelteVo.Accounts
 			log.Info("Payment Method: " + method);
 			log.Info("Payment Date: " + paymentDate);
 			log.Info("Payment Method Description: " + paymentMethodDescription);
-			log.Info("Payment Reference: " + paymentRefernce);
+			log.Info("Payment Reference: " + paymentReference);
 			log.Info("Payment Status: " + status);
 			log.Info("User entering payment: " + userName);
 
@@ -1096,7 +1096,7 @@ namespace VelteVo.Accounts
 								PaymentAmount = amount,
 								PaymentDate = paymentDate,
 								PaymentMethod = method,
-								PaymentReference = paymentRefernce,
+								PaymentReference = paymentReference,
 								PaymentDescription = "Payment for account " + account.CustomerRef,
 								PaymentMethodDescription = paymentMethodDescription,
 								PaymentStatus = status,

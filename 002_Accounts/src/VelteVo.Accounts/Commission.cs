@@ -309,7 +309,7 @@ namespace VelteVo.Accounts
         }
         #endregion
 
-        #region Patialed methods.
+        #region Partial methods.
         public Commission Save()
         {
             return ID == 0 ? DataHelper.Commissions.Insert(this) : DataHelper.Commissions.Update(this);

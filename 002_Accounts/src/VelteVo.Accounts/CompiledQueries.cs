@@ -17,10 +17,10 @@ namespace VelteVo.Accounts
     internal static class CompiledQueries
     {
         public static readonly Func<AccountsDBDataContext, IQueryable<Invoice>> GetInvoicesToPrint = CompiledQuery.Compile<AccountsDBDataContext, IQueryable<Invoice>>((AccountsDBDataContext db) =>
-            db.Invoices.Where(i => i.Account.PrimaryEmail == null && i.Account.SecondaryEmail == null && i.PrintedInvoiceStatsuID == 0));
+            db.Invoices.Where(i => i.Account.PrimaryEmail == null && i.Account.SecondaryEmail == null && i.PrintedInvoiceStatsuID == (int)NotificationStatus.Unsent));
 
         public static readonly Func<AccountsDBDataContext, IQueryable<Invoice>> GetInvoicesToEmail = CompiledQuery.Compile<AccountsDBDataContext, IQueryable<Invoice>>((AccountsDBDataContext db) =>
-            db.Invoices.Where(i => (i.Account.PrimaryEmail != null || i.Account.SecondaryEmail != null) && i.EmailInvoiceStatusID == 0));
+            db.Invoices.Where(i => (i.Account.PrimaryEmail != null || i.Account.SecondaryEmail != null) && i.EmailInvoiceStatusID == (int)NotificationStatus.Unsent));
 
         public static readonly Func<AccountsDBDataContext, IQueryable<Invoice>> GetInvoicesWithoutPDFs = CompiledQuery.Compile<AccountsDBDataContext, IQueryable<Invoice>>((AccountsDBDataContext db) =>
             db.Invoices.Where(i => i.IsPDFGenerated == false));
@@ -28,14 +28,14 @@ namespace VelteVo.Accounts
         public static readonly Func<AccountsDBDataContext, DateTime, DateTime, IOrderedQueryable<BillableItem>> GetBillableItemsForArrearsInvoicing = CompiledQuery.Compile<AccountsDBDataContext, DateTime, DateTime, IOrderedQueryable<BillableItem>>((AccountsDBDataContext db, DateTime fromDate, DateTime toDate) =>
             db.BillableItems.Where(d => d.Booking.Account.PaymentPreference == "Arrear"    // Get only arrears
                 && d.BillingStartDate <= toDate                                            // Get only items that are ready for billing
-                && (d.BillingFrequencyID == 0 || d.BillingEndDate == null || d.BillingEndDate >= fromDate) // Exclude end dated billable items that are out of the billing period, unless they are 0 frequency
-                && (d.BilledToDate == null || (d.BilledToDate < fromDate && d.BillingFrequencyID != 0))).OrderBy(d => d.ID));  // Get items that are not completely billed.
+                && (d.BillingFrequencyID == (int)BillingFrequency.OnceOnly || d.BillingEndDate == null || d.BillingEndDate >= fromDate) // Exclude end dated billable items that are out of the billing period, unless they are 0 frequency
+                && (d.BilledToDate == null || (d.BilledToDate < fromDate && d.BillingFrequencyID != (int)BillingFrequency.OnceOnly))).OrderBy(d => d.ID));  // Get items that are not completely billed.
 
         public static readonly Func<AccountsDBDataContext, DateTime, DateTime, IOrderedQueryable<BillableItem>> GetBillableItemsForAdvanceInvoicing = CompiledQuery.Compile<AccountsDBDataContext, DateTime, DateTime, IOrderedQueryable<BillableItem>>((AccountsDBDataContext db, DateTime fromDate, DateTime toDate) =>
             db.BillableItems.Where(d => (d.Booking.Account.PaymentPreference == null || d.Booking.Account.PaymentPreference != "Arrear")    // Get only in Advance
                 && d.BillingStartDate <= toDate                                                                                                // Get only items that are ready for billing
-                && (d.BillingFrequencyID == 0 || d.BillingEndDate == null || d.BillingEndDate >= fromDate)                                 // Exclude end dated billable items that are out of the billing period, unless they are 0 frequency
-                && (d.BilledToDate == null || (d.BilledToDate < fromDate && d.BillingFrequencyID != 0))).OrderBy(d => d.ID));                     // Get items that are not completely billed.
+                && (d.BillingFrequencyID == (int)BillingFrequency.OnceOnly || d.BillingEndDate == null || d.BillingEndDate >= fromDate)                                 // Exclude end dated billable items that are out of the billing period, unless they are 0 frequency
+                && (d.BilledToDate == null || (d.BilledToDate < fromDate && d.BillingFrequencyID != (int)BillingFrequency.OnceOnly))).OrderBy(d => d.ID));                     // Get items that are not completely billed.
 
         public static readonly Func<AccountsDBDataContext, long?, IOrderedQueryable<Invoice>> GetAllInvoicesDescending = CompiledQuery.Compile<AccountsDBDataContext, long?, IOrderedQueryable<Invoice>>((AccountsDBDataContext db, long? vendorID) =>
             from d in db.Invoices

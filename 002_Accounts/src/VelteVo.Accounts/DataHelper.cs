@@ -64,8 +64,7 @@ namespace VelteVo.Accounts
         public static List<Invoice> GetInvoicesToSend()
         {
             AccountsDBDataContext dbContext = GetDbContext();
-            var invList = dbContext.Invoices.Where(i => (i.EmailInvoiceStatusID == (int)NotificationStatus.NotSent || i.EmailInvoiceStatusID == (int)NotificationStatus.Error) && i.IsPDFGenerated == true).ToList();
-            return invList;
+            return dbContext.Invoices.Where(i => (i.EmailInvoiceStatusID == (int)NotificationStatus.NotSent || i.EmailInvoiceStatusID == (int)NotificationStatus.Error) && i.IsPDFGenerated == true).ToList();
         }
 
         public static List<Account> GetAccountsWithoutCC()

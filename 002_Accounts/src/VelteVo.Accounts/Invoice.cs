@@ -214,15 +214,15 @@ namespace VelteVo.Accounts
         {
             get
             {
-                var currenctCard = this.Account.PrimaryCreditCard();
+                var currentCard = this.Account.PrimaryCreditCard();
                 
-                if (currenctCard != null) {
-                    if (currenctCard.ExpiryYear < DateTime.Now.Year || (currenctCard.ExpiryYear == DateTime.Now.Year && currenctCard.ExpiryMonth < DateTime.Now.Month)) {
+                if (currentCard != null) {
+                    if (currentCard.ExpiryYear < DateTime.Now.Year || (currentCard.ExpiryYear == DateTime.Now.Year && currentCard.ExpiryMonth < DateTime.Now.Month)) {
                         return "Your payment method on-file has expired.";
                     }
                     else
                     {
-                        return currenctCard.PaymentMethodDescription;
+                        return currentCard.PaymentMethodDescription;
                     }
                 }
                 else

@@ -121,7 +121,7 @@ namespace VelteVo.Accounts
                     CurrencyCode = currencyCode,
                     IsRefund = amount < 0,
                     Notes = notes,
-                    NotificationStatus = (NotificationStatus)(markAsSent ? 100 : 0),
+                    NotificationStatus = markAsSent ? NotificationStatus.Sent : NotificationStatus.Unsent,
                     PaidInvoiceID = null,
                     PaymentAmount = amount,
                     PaymentDate = paymentDate,

@@ -13,7 +13,7 @@ namespace VelteVo.Accounts
         private static EasyList.Data.DAL.Repository.IRepository repo = EasyList.Data.DAL.Repository.RepositorySetup.Setup();
 
         public static ProcessPrivatePaymentResponse ProcessPrivateAd(long accountID, string listingCode, string categoryID, 
-            string categoryName, string stateProvice, decimal amount, 
+            string categoryName, string stateProvince, decimal amount, 
             CreditCardInfo cc, string ip)
         {
             try
