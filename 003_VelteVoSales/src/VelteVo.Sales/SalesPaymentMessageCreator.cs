@@ -57,8 +57,7 @@ namespace VelteVo.Sales
             salesPaymentMessage.Customer.Street1 = salesOrder.AddressLine1;
             salesPaymentMessage.Customer.Street2 = salesOrder.AddressLine2;
             salesPaymentMessage.Customer.Title = title;
-            decimal amount = 0;
-            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)(amount * 100) : 0;
+            int totalAmount = (int)(amountToCharge * 100);
 
             salesPaymentMessage.Payment = CreatePayment(totalAmount, currencyCode, "", "");
             return salesPaymentMessage;
@@ -73,8 +72,7 @@ namespace VelteVo.Sales
             salesPaymentMessage.Customer.TokenCustomerID = customerTokenId;
             salesPaymentMessage.TransactionType = TransactionType.Recurring;
 
-            decimal amount = 0;
-            int totalAmount = decimal.TryParse(amountToCharge.ToString(), out amount) ? (int)(amount * 100) : 0;
+            int totalAmount = (int)(amountToCharge * 100);
 
             salesPaymentMessage.Payment = CreatePayment(totalAmount, currencyCode, "", "");
             return salesPaymentMessage;
@@ -89,9 +87,7 @@ namespace VelteVo.Sales
             clientPayment.InvoiceNumber = invoiceNumber;
             clientPayment.InvoiceReference = invoiceNumber;
 
-            int amount = 0;
-            if (Int32.TryParse(totalAmount.ToString(), out amount))
-                clientPayment.TotalAmount = amount;
+            clientPayment.TotalAmount = totalAmount;
             return clientPayment;
         }
 

@@ -19,8 +19,7 @@ namespace VelteVo.Sales.BLL
         public string GenerateNewUserPasscode(IRepository userRepository)
         {
             string newUserPasscode = PasswordHelper.GenerateAlphaNumericCode(8);
-            Users user;
-            user = userRepository.Single<Users>(e => e.UserCode == newUserPasscode);
+            Users user = userRepository.Single<Users>(e => e.UserCode == newUserPasscode);
             if (user != null)
             {
                 return GenerateNewUserPasscode(userRepository);

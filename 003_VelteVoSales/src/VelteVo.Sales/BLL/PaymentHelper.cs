@@ -9,7 +9,7 @@ using NLog;
 
 namespace VelteVo.Sales.BLL
 {
-    using BLL = VelteVo.Accounts.DataHelper;
+    using DataHelper = VelteVo.Accounts.DataHelper;
     using Account = VelteVo.Accounts.Account;
     using Payment = VelteVo.Accounts.Payment;
     using Vendor = VelteVo.Accounts.Vendor;
@@ -46,7 +46,7 @@ namespace VelteVo.Sales.BLL
                     throw new ApplicationException("Account Id is empty.");
                 }
 
-                Account account = BLL.Accounts.SelectSingle(order.AccountId.Value);
+                Account account = DataHelper.Accounts.SelectSingle(order.AccountId.Value);
                 if (account == null)
                 {
                     throw new ApplicationException("Account not found.");
@@ -171,7 +171,7 @@ namespace VelteVo.Sales.BLL
                     throw new ApplicationException("Payment is not pre-authorised.");
                 }
 
-                Payment payment = BLL.Payments.SelectSingle(order.Payment.ID);
+                Payment payment = DataHelper.Payments.SelectSingle(order.Payment.ID);
                 if (payment == null || string.IsNullOrEmpty(payment.PaymentDetailsXml))
                 {
                     throw new ApplicationException("Pre-authorised payment is not found.");
@@ -190,7 +190,7 @@ namespace VelteVo.Sales.BLL
 
                 #endregion Validation
 
-                Vendor vendor = BLL.Vendors.SelectSingle(payment.Account.Vendor.ID);
+                Vendor vendor = DataHelper.Vendors.SelectSingle(payment.Account.Vendor.ID);
 
                 ProcessPaymentResponse completeAuthResponse =
                     VelteVo.Accounts.PaymentHelper.ProcessAuthComplete(payment.PaymentAmount, authTransactionInfo.PreAuthAuthorisationCode, vendor);
@@ -259,7 +259,7 @@ namespace VelteVo.Sales.BLL
                     throw new ApplicationException("Account Id is empty.");
                 }
 
-                Account account = BLL.Accounts.SelectSingle(order.AccountId.Value);
+                Account account = DataHelper.Accounts.SelectSingle(order.AccountId.Value);
                 if (account == null)
                 {
                     throw new ApplicationException("Account not found.");
@@ -469,7 +469,7 @@ namespace VelteVo.Sales.BLL
             {
                 ValidatePaymentSalesOrder(salesOrder);
 
-                Account account = BLL.Accounts.SelectSingle(salesOrder.AccountId.Value);
+                Account account = DataHelper.Accounts.SelectSingle(salesOrder.AccountId.Value);
                 if (account == null)
                 {
                     throw new ApplicationException("Account not found.");

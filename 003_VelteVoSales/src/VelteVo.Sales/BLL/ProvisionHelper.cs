@@ -17,14 +17,14 @@ namespace VelteVo.Sales.BLL
     public class ProvisionHelper
     {
         private const string AppExceptionMessage = "Sales Order: {0} not found.";
-        private const string ProvisiongHelperErrorMessage = "VelteVo.Sales.BLL.ProvisionHelper: Error updating existing account: ";
+        private const string ProvisionHelperErrorMessage = "VelteVo.Sales.BLL.ProvisionHelper: Error updating existing account: ";
         private const string EasyListDomainNameString = "listings.example";
         private const string ErrorCreatingAccountMessage = "Error creating account.";
         private const string AccountTypeConst = "Business";
         private const string BillingCurrencyCodeConst = "AUD";
         private const string DefaultCountryCode = "AU";
 
-        private const string ProvisioningNewAccountErroMessage = "VelteVo.Sales.BLL.ProvisionHelper: Error provisioning new accounts: ";
+        private const string ProvisioningNewAccountErrorMessage = "VelteVo.Sales.BLL.ProvisionHelper: Error provisioning new accounts: ";
         private const string ProvisioningSearchMatchingAccountExceptionMessage = "VelteVo.Sales.BLL.ProvisionHelper: Error trying to search matching accounts: ";
         private const string ErrorCreatingSsoUserExceptionMessage = "Error creating sso user account.";
         private const string BusinessUserTypeConst = "Business";
@@ -61,18 +61,18 @@ namespace VelteVo.Sales.BLL
                 ValidateUsernameExist(repo, salesOrder.UserName, existingELUser);
 
                 var newUserPasscodeGenerator = new PassCodeGenerator(repo);
-                string newUC = newUserPasscodeGenerator.GenerateNewUserPasscode(repo);
+                string newUserCode = newUserPasscodeGenerator.GenerateNewUserPasscode(repo);
 
                 acc = CreateAccount(acc, salesOrder);
                 accountId = acc.ID;
 
-                sso = CreateUserSingleSignOn(userName, newId, salesOrder, newUC);
+                sso = CreateUserSingleSignOn(userName, newId, salesOrder, newUserCode);
 
                 var groups = new List<String>();
                 groups.Add(DefaultGroups);
                 sso = SSOHelper.UpdateUserAndGroups(sso, groups, false, true);
 
-                el = CreateELUser(acc, sso, el, repo, salesOrder, newUC);
+                el = CreateELUser(acc, sso, el, repo, salesOrder, newUserCode);
                 sso.UserCode = el.UserCode;
 
                 sso = SSOHelper.UpdateUser(sso);
@@ -89,7 +89,7 @@ namespace VelteVo.Sales.BLL
             }
             catch (Exception ex)
             {
-                log.Error(ProvisioningNewAccountErroMessage + ex);
+                log.Error(ProvisioningNewAccountErrorMessage + ex);
                 throw;
             }
             finally
@@ -158,17 +158,17 @@ namespace VelteVo.Sales.BLL
             repo.Save(contactType);
         }
 
-        private static Users CreateELUser(VelteVo.Accounts.Account acc, User sso, Users el, IRepository repo, Sales_Order salesOrder, string newUC)
+        private static Users CreateELUser(VelteVo.Accounts.Account acc, User sso, Users el, IRepository repo, Sales_Order salesOrder, string newUserCode)
         {
             string xmlTradingpostLeadSetting = null;
-            bool leadsEmailNoticationAsImage = false;
+            bool leadsEmailNotificationAsImage = false;
             try
             {
                 List<AttributeInfo> attrList = new List<AttributeInfo>();
                 attrList = SetAttributeValue(attrList, EmailSellerConst, EmailSellerAttributeConst);
 
                 xmlTradingpostLeadSetting = Utils.ObjectToXML(attrList);
-                leadsEmailNoticationAsImage = true;
+                leadsEmailNotificationAsImage = true;
             }
             catch (Exception)
             {
@@ -198,10 +198,10 @@ namespace VelteVo.Sales.BLL
                 DateCancelled = null,
                 DealerLicense = string.Empty,
                 DealerAddress = string.Empty,
-                UserCode = newUC,
+                UserCode = newUserCode,
                 PasswordMD5 = sso.LoginPassword,
                 TemplateSettingXML = xmlTradingpostLeadSetting,
-                LeadsEmailNotificationAsImage = leadsEmailNoticationAsImage
+                LeadsEmailNotificationAsImage = leadsEmailNotificationAsImage
             };
 
             repo.Save(el);
@@ -213,7 +213,7 @@ namespace VelteVo.Sales.BLL
             return el;
         }
 
-        private static User CreateUserSingleSignOn(string userName, Guid newId, Sales_Order salesOrder, string newUC)
+        private static User CreateUserSingleSignOn(string userName, Guid newId, Sales_Order salesOrder, string newUserCode)
         {
             User sso = new User
             {
@@ -239,7 +239,7 @@ namespace VelteVo.Sales.BLL
                 State = salesOrder.StateOrTerritory,
                 UserActivationState = UserActivationStateConst,
                 UserCanChangePassword = true,
-                UserCode = newUC,
+                UserCode = newUserCode,
                 UserImageLimit = 30,
                 UserVideoLimit = 10,
                 UserType = BusinessUserTypeConst,
@@ -296,9 +296,9 @@ namespace VelteVo.Sales.BLL
 
         private static void ValidateUsernameExist(IRepository repo, string salesOrderUserName, Users existingELUser)
         {
-            var existingEELUsernameAccount = VelteVo.Accounts.DataHelper.Accounts.SelectSingle(salesOrderUserName);
+            var existingELUsernameAccount = VelteVo.Accounts.DataHelper.Accounts.SelectSingle(salesOrderUserName);
             bool isAvailableInSSO = SSOHelper.IsUserNameAvailable(EasyListDomainNameString, salesOrderUserName);
-            if (existingEELUsernameAccount != null || !isAvailableInSSO || existingELUser != null)
+            if (existingELUsernameAccount != null || !isAvailableInSSO || existingELUser != null)
             {
                 StringBuilder sbMessage = GetEmailDuplicateExceptionMessage();
                 throw new System.ApplicationException(sbMessage.ToString());
@@ -319,7 +319,7 @@ namespace VelteVo.Sales.BLL
         public static List<VelteVo.Sales.DAL.Account> TrySearchMatchingAccounts(AccountsDBDataContext context, Guid salesOrderId)
         {
             List<VelteVo.Sales.DAL.Account> accounts = null;
-            var accountjson = new List<VelteVo.Sales.DAL.Account>();
+            var businessAccounts = new List<VelteVo.Sales.DAL.Account>();
             try
             {
                 var salesOrder = context.Sales_Orders.FirstOrDefault(so => so.Id == salesOrderId);
@@ -346,7 +346,7 @@ namespace VelteVo.Sales.BLL
                         var user = SSOHelper.GetUser(acc.MemberID);
                         if (user.UserType == "Business")
                         {
-                            accountjson.Add(acc);
+                            businessAccounts.Add(acc);
                         }
                     }
                 }
@@ -355,7 +355,7 @@ namespace VelteVo.Sales.BLL
             {
                 log.Error(ProvisioningSearchMatchingAccountExceptionMessage + ex);
             }
-            return accountjson;
+            return businessAccounts;
         }
 
         private static List<AttributeInfo> SetAttributeValue(List<AttributeInfo> AttributeList, string AttrKey, string AttrValue)
@@ -441,7 +441,7 @@ namespace VelteVo.Sales.BLL
             }
             catch (Exception ex)
             {
-                log.Error(ProvisiongHelperErrorMessage + ex);
+                log.Error(ProvisionHelperErrorMessage + ex);
                 return false;
             }
         }

@@ -133,7 +133,7 @@ namespace VelteVo.Sales.BLL
 
                 _salesOrderValidation.Validate(context, salesOrder);
 
-                SetSalesOrderDefautlValues(salesOrder, isNew);
+                SetSalesOrderDefaultValues(salesOrder, isNew);
 
                 if (isNew)
                 {
@@ -179,7 +179,7 @@ namespace VelteVo.Sales.BLL
             Sales_OrderHistoryHelper.AddNew(salesOrder.Id, salesOrder.OrderStatus, orderSaveAction, userName);
         }
 
-        private static void SetSalesOrderDefautlValues(Sales_Order salesOrder, bool isNew)
+        private static void SetSalesOrderDefaultValues(Sales_Order salesOrder, bool isNew)
         {
 
             if (isNew)
