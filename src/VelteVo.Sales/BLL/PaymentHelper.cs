@@ -375,7 +375,7 @@ namespace VelteVo.Sales.BLL
                 }
                 else if (order.PaymentSchedule == PaymentSchedule.FiftyPercent_Upon_Acceptance.GetDescription())
                 {
-                    amountToCharge = subTotalAmount * Convert.ToDecimal(0.5);
+                    amountToCharge = subTotalAmount * 0.5M;
                 }
             }
 
